@@ -136,7 +136,7 @@ namespace melremex.navrepo.logic
             {
                 // Tables are never deleted through the provider here. The objTypeTable error is
                 // returned, and the lines after this branch run for both branches.
-                if (obj.ObjType != (int)NavObjType.Table)
+                if (obj.ObjType != (int)ObjType.Table)
                     provider.DeleteObject(dbConn, obj.ObjType, obj.CompanyName, obj.ObjID);
                 else
                 {
@@ -292,7 +292,7 @@ namespace melremex.navrepo.logic
 
             if (!bFileUpdated || err != null)
             {
-                if (obj.ObjType != (int)NavObjType.Table)
+                if (obj.ObjType != (int)ObjType.Table)
                 {
                     try
                     {
@@ -400,7 +400,7 @@ namespace melremex.navrepo.logic
                 // The rename runs only after the text or blob save succeeded or only warned.
                 if (err == null || err.IsWarningOnly)
                 {
-                    if (obj.ObjType != (int)NavObjType.Table)
+                    if (obj.ObjType != (int)ObjType.Table)
                     {
                         this.provider.RenameObject(dbConn, obj.ObjType, obj.CompanyName, obj.ObjID,
                             obj.RenameToCompany, obj.RenameToID, obj.RenameToName, obj.RenameToVersion);
@@ -632,9 +632,9 @@ namespace melremex.navrepo.logic
 
             // Tables never take the blob path. A failed table import returns its own error, and a
             // table with no text gets the objTypeTable error.
-            if (!bFileUpdated || (err != null && obj.ObjType != (int)NavObjType.Table))
+            if (!bFileUpdated || (err != null && obj.ObjType != (int)ObjType.Table))
             {
-                if (obj.ObjType != (int)NavObjType.Table)
+                if (obj.ObjType != (int)ObjType.Table)
                 {
                     ObjDefData dbObjDef = new ObjDefData();
                     dbObjDef.ObjType = (ObjType)obj.ObjType;

@@ -664,8 +664,8 @@ namespace melremex.navrepo.logic
                             throw new OperationCanceledException ();
                         }
 
-                        // Process only modified FS objects
-                        if ( obj.Status == (int) ObjStatus.Modified ) {
+                        // Process only unchanged objects
+                        if ( obj.Status == (int) ObjStatus.UNCHANGED ) {
                             // Dispatch actions
                             FolderData folder = NavUtils.GetFolder ( rootFolder, obj.ObjType, obj.CompanyName );
                             if ( folder == null ) {

@@ -307,7 +307,7 @@ namespace melremex.navrepo.logic
 										folder.IsToSaveFolderXml = true;
 
 										// update repository file
-										objData.Action = ObjAction.NONE;
+										objData.Action = (int)ObjAction.DO_NOTHING;
 										RepositoryActions.SetRepositoryProps(objData, false);
 
 										// set to committed

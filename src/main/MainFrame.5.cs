@@ -380,10 +380,10 @@ namespace melremex.navrepo.main {
 
                         // Table and table-data folders are left out of the tree when syncing of
                         // that kind is switched off in the database info.
-                        if (folder.ObjType == (int)NavDataType.TableData && !info.navSyncTableDataObjs)
+                        if (folder.ObjType == (int)ObjType.TableData && !info.navSyncTableDataObjs)
                             continue;
 
-                        if (folder.ObjType == (int)NavDataType.Table && !info.navSyncTableObjs)
+                        if (folder.ObjType == (int)ObjType.Table && !info.navSyncTableObjs)
                             continue;
 
                         TreeNode objNode = TreeUtils.FindNodeForObjType(rootNode, folder.ObjType, folder);
@@ -542,7 +542,7 @@ namespace melremex.navrepo.main {
                 if (worker.CancellationPending) {
                     throw new OperationCanceledException();
                 }
-                if (!ignoreManager.IsObjectIgnored(obj) && (bUnchangedObjects || obj.Status != (int)ObjectState.NoChanges)) {
+                if (!ignoreManager.IsObjectIgnored(obj) && (bUnchangedObjects || obj.Status != (int)ObjStatus.UNCHANGED)) {
                     // break ends only this folder's loop; each nested subfolder call reaches the
                     // same check and stops as well.
                     if (Globals.mainForm == null || Globals.mainForm.IsDisposed)
@@ -637,7 +637,7 @@ namespace melremex.navrepo.main {
                 // yet.
                 for (int iRow = objects.Count - 1; iRow >= 0; iRow--) {
                     ObjectData row = objects[iRow];
-                    if (row.Status == (int)ObjectState.NoChanges)
+                    if (row.Status == (int)ObjStatus.UNCHANGED)
                         objects.RemoveAt(iRow);
                 }
                 return objects;

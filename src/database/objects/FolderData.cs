@@ -195,7 +195,7 @@ namespace melremex.navrepo.database.objects
                 // The save flag is only ever set here, never cleared, so one changed object is
                 // enough to mark the folder.
                 if (obj.SetStatusAndAction()) bIsToSaveFolderXml = true;
-                if (obj.Action == ObjAction.REMOVE_FROM_CONFIG)
+                if (obj.Action == (int)ObjAction.REMOVE_CFG)
                 {
                     ra.RemoveFromConfig(this, obj);
                 }

@@ -6,9 +6,6 @@ using melremex.navrepo.logic;
 
 namespace melremex.navrepo.database.objects
 {
-	using ObjStatus = Status;
-	using ObjAction = Action;
-
 	public class ObjectData : IComparable
 	{
 		private int iObjType;
@@ -1213,7 +1210,7 @@ namespace melremex.navrepo.database.objects
 		/// <summary>
 		/// Decides Status and Action from the presence, modification and rename flags. It returns
 		/// true when both sides already hold the same content, and in that case the object is
-		/// adopted as unchanged. Status and Action start as Unknown and Invalid. An object found on
+		/// adopted as unchanged. Status and Action start as UNCHANGED and DO_NOTHING. An object found on
 		/// both sides that existed before, with no modification or rename flag set, keeps those
 		/// values.
 		/// </summary>
@@ -1221,8 +1218,8 @@ namespace melremex.navrepo.database.objects
 		{
 			bool bNoNeedToUpdate = false;
 
-			iStatus = (int)ObjStatus.Unknown;
-			iAction = (int)ObjAction.Invalid;
+			iStatus = (int)ObjStatus.UNCHANGED;
+			iAction = (int)ObjAction.DO_NOTHING;
 
 			if (bIsExistOnDB)
 			{
@@ -1238,27 +1235,27 @@ namespace melremex.navrepo.database.objects
 					// SetActionDependentData fills no rename target for it.
 					if (bIsModifiedOnDB && bIsModifiedOnFS)
 					{
-						iStatus = (int)ObjStatus.Conflict;
+						iStatus = (int)ObjStatus.MODIFIED_BOTH;
 						// The side with the later timestamp wins. Equal timestamps favour the
 						// database, so the repository gets updated from it.
-						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.UpdateRepoFromDB : (int)ObjAction.UpdateDBFromRepo;
+						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.MODIFY_FS : (int)ObjAction.MODIFY_DB;
 					}
 					else if (bIsModifiedOnDB)
 					{
-						iStatus = (int)ObjStatus.UpdatedDB;
-						iAction = (int)ObjAction.UpdateRepoFromDB;
+						iStatus = (int)ObjStatus.MODIFIED_DB;
+						iAction = (int)ObjAction.MODIFY_FS;
 					}
 					else if (bIsModifiedOnFS)
 					{
-						iStatus = (int)ObjStatus.UpdatedRepo;
-						iAction = (int)ObjAction.UpdateDBFromRepo;
+						iStatus = (int)ObjStatus.MODIFIED_FS;
+						iAction = (int)ObjAction.MODIFY_DB;
 					}
 					else if (!bExistedBefore)
 					{
-						iStatus = (int)ObjStatus.NewOnBothSides;
+						iStatus = (int)ObjStatus.ADDED_BOTH;
 						// The direction follows the same rule as a conflict: the newer side wins
 						// and a tie goes to the database.
-						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.InsertIntoRepoFromDB : (int)ObjAction.InsertIntoDBFromRepo;
+						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.ADDTO_FS : (int)ObjAction.ADDTO_DB;
 
 						// Matching hash, name and version mean both sides already agree, so no
 						// insert is needed. The string == compares by value, and two null hashes
@@ -1271,10 +1268,10 @@ namespace melremex.navrepo.database.objects
 					}
 					else if (bIsRenamedOnDB && bIsRenamedOnFS)
 					{
-						iStatus = (int)ObjStatus.RenamedConflict;
+						iStatus = (int)ObjStatus.RENAMED_BOTH;
 						// Renames on both sides are settled by timestamp too, with ties going to
 						// the database.
-						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.RenameRepoFromDB : (int)ObjAction.RenameDBFromRepo;
+						iAction = dtModifiedDB >= dtModifiedFS ? (int)ObjAction.RENAME_FS : (int)ObjAction.RENAME_DB;
 
 						if (sBlobHashDB == sBlobHashFS &&
 							sObjNameDB == sObjNameFS && sObjVersionDB == sObjVersionFS)
@@ -1284,26 +1281,26 @@ namespace melremex.navrepo.database.objects
 					}
 					else if (bIsRenamedOnDB)
 					{
-						iStatus = (int)ObjStatus.RenamedDB;
-						iAction = (int)ObjAction.RenameRepoFromDB;
+						iStatus = (int)ObjStatus.RENAMED_DB;
+						iAction = (int)ObjAction.RENAME_FS;
 					}
 					else if (bIsRenamedOnFS)
 					{
-						iStatus = (int)ObjStatus.RenamedRepo;
-						iAction = (int)ObjAction.RenameDBFromRepo;
+						iStatus = (int)ObjStatus.RENAMED_FS;
+						iAction = (int)ObjAction.RENAME_DB;
 					}
 				}
 				else
 				{
 					if (bExistedBefore)
 					{
-						iStatus = (int)ObjStatus.RemovedRepo;
-						iAction = (int)ObjAction.DeleteFromRepo;
+						iStatus = (int)ObjStatus.REMOVED_FS;
+						iAction = (int)ObjAction.REMOVE_FS;
 					}
 					else
 					{
-						iStatus = (int)ObjStatus.NewFromDB;
-						iAction = (int)ObjAction.InsertIntoRepoFromDB;
+						iStatus = (int)ObjStatus.ADDED_DB;
+						iAction = (int)ObjAction.ADDTO_FS;
 					}
 				}
 			}
@@ -1313,20 +1310,20 @@ namespace melremex.navrepo.database.objects
 				{
 					if (bExistedBefore)
 					{
-						iStatus = (int)ObjStatus.RemovedDB;
-						iAction = (int)ObjAction.DeleteFromDB;
+						iStatus = (int)ObjStatus.REMOVED_DB;
+						iAction = (int)ObjAction.REMOVE_DB;
 					}
 					else
 					{
-						iStatus = (int)ObjStatus.NewFromFS;
-						iAction = (int)ObjAction.InsertIntoDBFromRepo;
+						iStatus = (int)ObjStatus.ADDED_FS;
+						iAction = (int)ObjAction.ADDTO_DB;
 					}
 				}
 				else
 				{
 					// This is reached whether or not the object existed before.
-					iStatus = (int)ObjStatus.RemovedBoth;
-					iAction = (int)ObjAction.DeleteFromBoth;
+					iStatus = (int)ObjStatus.REMOVED_BOTH;
+					iAction = (int)ObjAction.REMOVE_CFG;
 				}
 			}
 
@@ -1337,8 +1334,8 @@ namespace melremex.navrepo.database.objects
 				CopyFsObjProps();
 				bExistedBefore = true;
 
-				iStatus = (int)ObjStatus.Unchanged;
-				iAction = (int)ObjAction.ActionUnchanged;
+				iStatus = (int)ObjStatus.UNCHANGED;
+				iAction = (int)ObjAction.DO_NOTHING;
 			}
 			else
 			{
@@ -1411,7 +1408,7 @@ namespace melremex.navrepo.database.objects
 
 		/// <summary>
 		/// The current Status and Action must be saved into the committed fields before the reset
-		/// below. Otherwise the committed values would read Unknown and Invalid.
+		/// below. Otherwise the committed values would read UNCHANGED and DO_NOTHING.
 		/// </summary>
 		public void SetObjectAsCommitted()
 		{
@@ -1424,8 +1421,8 @@ namespace melremex.navrepo.database.objects
 			iStatusCommitted = this.Status;
 			iActionCommitted = this.Action;
 
-			iStatus = (int)ObjStatus.Unknown;
-			iAction = (int)ObjAction.Invalid;
+			iStatus = (int)ObjStatus.UNCHANGED;
+			iAction = (int)ObjAction.DO_NOTHING;
 
 			bIsCommittedObj = true;
 		}
@@ -1437,14 +1434,14 @@ namespace melremex.navrepo.database.objects
 		/// </summary>
 		public void SetActionDependentData()
 		{
-			if (iAction == (int)ObjAction.RenameDBFromRepo || iAction == (int)ObjAction.RenameRepoFromRepo)
+			if (iAction == (int)ObjAction.RENAME_DB || iAction == (int)ObjAction.MODIFY_AND_RENAME_DB)
 			{
 				this.sRenameToCompany = this.sCompanyNameFS;
 				this.iRenameToID = this.iObjIDFS;
 				this.sRenameToName = this.sObjNameFS;
 				this.sRenameToVersion = this.sObjVersionFS;
 			}
-			else if (iAction == (int)ObjAction.RenameRepoFromDB || iAction == (int)ObjAction.RenameDBFromDB)
+			else if (iAction == (int)ObjAction.RENAME_FS || iAction == (int)ObjAction.MODIFY_AND_RENAME_FS)
 			{
 				this.sRenameToCompany = this.sCompanyNameDB;
 				this.iRenameToID = this.iObjIDDB;

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using log4net;
+using log4net.Config;
+using melremex.navrepo.main;
+using melremex.navrepo.projectmgr;
+using melremex.navrepo.settings;
+using melremex.navrepo.tools;
+
+namespace melremex.navrepo
+{
+	internal static class Program
+	{
+		/// <summary>
+		/// The start: one instance at a time; the mutex is owned by this (the UI) thread and
+		/// handed to the main window, which releases it before a restart.
+		/// </summary>
+		[STAThread]
+		internal static void Main()
+		{
+			bool bCreated;
+			using (Mutex appMutex = new Mutex(true, Globals.g_appName, out bCreated))
+			{
+				if (!bCreated)
+					return;
+
+				using (Stream config = typeof(Program).Assembly.GetManifestResourceStream("melremex.navrepo.log4net.config"))
+				{
+					XmlConfigurator.Configure(LogManager.GetRepository(typeof(Program).Assembly), config);
+				}
+
+				Application.EnableVisualStyles();
+				Application.SetCompatibleTextRenderingDefault(false);
+
+				ClientSettings.LoadSettings();
+				Globals.PrjManager = new ProjectManager();
+				Globals.PrjManager.LoadProjectsXml();
+
+				MainFrame frame = new MainFrame(appMutex);
+				Globals.mainForm = frame;
+				Application.Run(frame);
+
+				ClientSettings.SaveSettings();
+				Globals.PrjManager.SaveProjectsXml();
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace melremex.navrepo.database.providers.navcom
+{
+	internal interface IObjectDesigner
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace melremex.navrepo.diffengine
+{
+	internal enum DiffEngineLevel
+	{
+		FastImperfect,
+		Medium,
+		SlowPerfect
+	}
+}

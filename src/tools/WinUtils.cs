@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+
+namespace melremex.navrepo.tools
+{
+	internal static class WinUtils
+	{
+		internal static string GetOSName()
+		{
+			return Environment.OSVersion.ToString();
+		}
+
+		/// <summary>
+		/// Hands the file to the shell, which runs or opens it.
+		/// </summary>
+		internal static void RunShellProcess(string sFile, string sArgs)
+		{
+			ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs != null ? sArgs : string.Empty);
+			info.UseShellExecute = true;
+			Process.Start(info);
+		}
+
+		/// <summary>
+		/// Opens the address or file in the default browser.
+		/// </summary>
+		internal static void RunUrlProcess(string sUrl)
+		{
+			RunShellProcess(sUrl, null);
+		}
+	}
+}

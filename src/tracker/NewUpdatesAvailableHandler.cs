@@ -1,0 +1,4 @@
+namespace melremex.navrepo.tracker
+{
+	internal delegate void NewUpdatesAvailableHandler(object sender, ListEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace melremex.navrepo.webmodel
+{
+	public delegate void UpdateDelegate(int progress);
+}
