@@ -21,10 +21,22 @@ namespace melremex.navrepo
 		internal static void Main()
 		{
 			bool bCreated;
+			// Mono's named mutexes do not reach other processes; a lock on a file of the user folder
+			// does, there and on Windows.
 			using (Mutex appMutex = new Mutex(true, Globals.g_appName, out bCreated))
+			using (FileStream lockFile = new FileStream(Globals.GetPersonalUserDir() + Path.DirectorySeparatorChar + "navrepo.lock",
+				FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
 			{
 				if (!bCreated)
 					return;
+				try
+				{
+					lockFile.Lock(0, 1);
+				}
+				catch (IOException)
+				{
+					return;
+				}
 
 				using (Stream config = typeof(Program).Assembly.GetManifestResourceStream("melremex.navrepo.log4net.config"))
 				{
