@@ -29,13 +29,20 @@ namespace melremex.navrepo
 			{
 				if (!bCreated)
 					return;
-				try
+				// A restarted program may start before the old one has ended, so it waits a moment.
+				for (int i = 0; ; i++)
 				{
-					lockFile.Lock(0, 1);
-				}
-				catch (IOException)
-				{
-					return;
+					try
+					{
+						lockFile.Lock(0, 1);
+						break;
+					}
+					catch (IOException)
+					{
+						if (i == 50)
+							return;
+						Thread.Sleep(100);
+					}
 				}
 
 				using (Stream config = typeof(Program).Assembly.GetManifestResourceStream("melremex.navrepo.log4net.config"))

@@ -1,0 +1,30 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+// The program keeps static state (Globals, settings, the main form), so test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace melremex.navrepo.tests
+{
+	/// <summary>
+	/// One USERPROFILE for the whole test run: Globals caches the folder it reads from it.
+	/// Every test class touches UserProfile before the program's code.
+	/// </summary>
+	internal static class TestEnvironment
+	{
+		internal static readonly string UserProfile = CreateUserProfile();
+
+		internal static readonly string RepoRoot = Path.GetFullPath(Path.Combine(
+			Path.GetDirectoryName(typeof(TestEnvironment).Assembly.Location), "..", "..", "..", ".."));
+
+		private static string CreateUserProfile()
+		{
+			string sDir = Path.Combine(Path.GetTempPath(), "navrepo-tests-" + Process.GetCurrentProcess().Id);
+			Directory.CreateDirectory(sDir);
+			Environment.SetEnvironmentVariable("USERPROFILE", sDir);
+			return sDir;
+		}
+	}
+}
