@@ -2,16 +2,31 @@ using System;
 
 namespace melremex.navrepo.diffengine
 {
+	/// <summary>
+	/// One line of a text file; lines compare by their text, the hash settles most unequal pairs quickly.
+	/// </summary>
 	internal class TextLine : IComparable
 	{
+		private string sLine;
+		private int iHash;
+
+		internal TextLine(string sLine)
+		{
+			this.sLine = sLine;
+			this.iHash = sLine.GetHashCode();
+		}
+
 		internal string Line
 		{
-			get { throw new NotImplementedException("Navision client stand-in, object definitions as text, and the text diff"); }
+			get { return sLine; }
 		}
 
 		public int CompareTo(object obj)
 		{
-			throw new NotImplementedException("Navision client stand-in, object definitions as text, and the text diff");
+			TextLine tlOther = (TextLine)obj;
+			if(iHash != tlOther.iHash)
+				return iHash.CompareTo(tlOther.iHash);
+			return string.CompareOrdinal(sLine, tlOther.sLine);
 		}
 	}
 }
