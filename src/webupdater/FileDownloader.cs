@@ -63,7 +63,7 @@ namespace melremex.navrepo.webupdater
 			{
                 // Create a file 
                 string sFilePath = _DirectoryPath + System.IO.Path.DirectorySeparatorChar + FileName;
-                sFilePath = sFilePath.Replace("/", " ").Replace("%20", " ");
+                sFilePath = sFilePath.Replace("%20", " ");
 				// Create a stream for the document
                 IWebProxy proxy = null;
                 if (ProxyUri != null && ProxyUri.Length > 0)
