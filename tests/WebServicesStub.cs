@@ -17,11 +17,10 @@ namespace melremex.navrepo.tests
 
 		public WebServicesStub()
 		{
-			// Globals reads the user folder once, so it is set before anything touches Globals.
-			if (Environment.GetEnvironmentVariable("USERPROFILE") == null)
-			{
-				Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(Path.GetTempPath(), "navrepo-tests-" + Guid.NewGuid().ToString("N")));
-			}
+			// Touching TestEnvironment sets USERPROFILE before the program's code runs.
+			GC.KeepAlive(TestEnvironment.UserProfile);
+			// TestEnvironment.RepoRoot follows xunit's shadow copy under Mono, so the stubs folder is
+			// looked for above the bin folder.
 			string sStubDir = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(sStubDir, "stubs")))
 			{
