@@ -50,8 +50,9 @@ namespace melremex.navrepo.tests
 			Form connect = WaitFor(() => Application.OpenForms.OfType<DbConnectDialog>().FirstOrDefault());
 
 			// A second start while the first runs ends at once, without a window.
-			Process second = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\"") { UseShellExecute = false });
+			Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.exe") + "\"") { UseShellExecute = false });
 			Assert.True(second.WaitForExit(20000));
+			Assert.Equal(0, second.ExitCode);
 
 			Click(connect, "btnCancel");
 			Click(frame, "menuNavisionExit");

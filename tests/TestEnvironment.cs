@@ -16,8 +16,9 @@ namespace melremex.navrepo.tests
 	{
 		internal static readonly string UserProfile = CreateUserProfile();
 
+		// xunit shadow-copies the test assembly, so the path starts from the folder it was built into.
 		internal static readonly string RepoRoot = Path.GetFullPath(Path.Combine(
-			Path.GetDirectoryName(typeof(TestEnvironment).Assembly.Location), "..", "..", "..", ".."));
+			AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
 
 		private static string CreateUserProfile()
 		{

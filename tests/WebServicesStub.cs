@@ -17,16 +17,7 @@ namespace melremex.navrepo.tests
 
 		public WebServicesStub()
 		{
-			// Touching TestEnvironment sets USERPROFILE before the program's code runs.
-			GC.KeepAlive(TestEnvironment.UserProfile);
-			// TestEnvironment.RepoRoot follows xunit's shadow copy under Mono, so the stubs folder is
-			// looked for above the bin folder.
-			string sStubDir = AppDomain.CurrentDomain.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(sStubDir, "stubs")))
-			{
-				sStubDir = Path.GetDirectoryName(sStubDir.TrimEnd(Path.DirectorySeparatorChar));
-			}
-			sStubDir = Path.Combine(sStubDir, "stubs", "webservices");
+			string sStubDir = Path.Combine(TestEnvironment.RepoRoot, "stubs", "webservices");
 			DataDir = Path.Combine(Path.GetTempPath(), "navrepo-ws-" + Guid.NewGuid().ToString("N"));
 			foreach (string sFile in Directory.GetFiles(Path.Combine(sStubDir, "data"), "*", SearchOption.AllDirectories))
 			{
