@@ -18,13 +18,11 @@ namespace melremex.navrepo.tests
 		private readonly ObjectData objCu;
 		private readonly ObjectData objTab;
 
+		// Globals caches the user dir on first use, so the test profile is set up first.
+		private static readonly string sUserProfile = TestEnvironment.UserProfile;
+
 		static HistoryLogicTests()
 		{
-			// Globals caches the user dir on first use, so it must point to a temp dir first.
-			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("USERPROFILE")))
-			{
-				Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
-			}
 			ClientSettings.LoadSettings();
 		}
 

@@ -8,6 +8,7 @@ namespace melremex.navrepo.tests
 {
 	public class ZipUtilsTests
 	{
+		private static readonly string sUserProfile = TestEnvironment.UserProfile;
 		private readonly string sRoot = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
 		private string WriteFile(string sRelPath, string sText)
