@@ -190,7 +190,7 @@ namespace melremex.navrepo.webmodel
         {
             int iFileCount;
             
-            // The total uncompressed size is passed on so unzip progress can be scaled.
+            // CountZipFiles returns the file count (the unzip progress maximum) and passes the object count out.
             int iZipOrigSize = ZipUtils.CountZipFiles(sZipFile, out iFileCount);
             
             // FileMode.Open throws when the package file does not exist.
