@@ -81,13 +81,9 @@ namespace melremex.navrepo.tests
 		/// </summary>
 		internal DatabaseInfo CreateDatabaseInfo()
 		{
-			// DatabaseInfo reads the client settings, which live under USERPROFILE (unset on Linux).
-			if (!bSettingsLoaded)
+			// DatabaseInfo reads the client settings, which live under the test run's USERPROFILE.
+			if (!bSettingsLoaded && TestEnvironment.UserProfile != null)
 			{
-				if (String.IsNullOrEmpty(Environment.GetEnvironmentVariable("USERPROFILE")))
-				{
-					Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(Path.GetTempPath(), "navrepo-tests"));
-				}
 				ClientSettings.LoadSettings();
 				bSettingsLoaded = true;
 			}
