@@ -37,15 +37,9 @@ namespace melremex.navrepo.tests
 		/// The repository root, four levels above tests/bin/Debug/net48/ (CodeBase, as the runner shadow-copies the
 		/// test assembly).
 		/// </summary>
-		internal static string GetRepoRoot()
-		{
-			string sDir = Path.GetDirectoryName(new Uri(typeof(SqlServerStub).Assembly.CodeBase).LocalPath);
-			return Path.GetFullPath(Path.Combine(sDir, "..", "..", "..", ".."));
-		}
-
 		internal static SqlServerStub Start(string sSeedSql = null)
 		{
-			string sStubDir = Path.Combine(GetRepoRoot(), "stubs", "sqlserver");
+			string sStubDir = Path.Combine(TestEnvironment.RepoRoot, "stubs", "sqlserver");
 			SqlServerStub stub = new SqlServerStub();
 			stub.DataDir = Path.Combine(Path.GetTempPath(), "sqlstub-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(stub.DataDir);
