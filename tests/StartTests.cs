@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -29,11 +30,11 @@ namespace melremex.navrepo.tests
 		{
 			form.Invoke(new MethodInvoker(() =>
 			{
-				Control ctl = form.Controls.Find(sName, true).FirstOrDefault();
-				if (ctl != null)
-					((Button)ctl).PerformClick();
+				object item = form.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				if (item is Button)
+					((Button)item).PerformClick();
 				else
-					((ToolStripMenuItem)form.MainMenuStrip.Items.Find(sName, true)[0]).PerformClick();
+					((ToolStripMenuItem)item).PerformClick();
 			}));
 		}
 
@@ -44,10 +45,10 @@ namespace melremex.navrepo.tests
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
 
-			Form frame = WaitFor(() => Globals.mainForm != null && Globals.mainForm.Visible ? Globals.mainForm : null);
-			Assert.Equal("NavRepository 1.0", frame.Text);
 			// With no database in the settings, the connect dialog opens by itself.
 			Form connect = WaitFor(() => Application.OpenForms.OfType<DbConnectDialog>().FirstOrDefault());
+			Form frame = Globals.mainForm;
+			Assert.Equal("NavRepository 1.0", frame.Text);
 
 			// A second start while the first runs ends at once, without a window.
 			Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.exe") + "\"") { UseShellExecute = false });
