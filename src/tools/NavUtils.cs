@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using melremex.navrepo.database;
 using melremex.navrepo.database.objects;
 
@@ -8,64 +9,176 @@ namespace melremex.navrepo.tools
 {
 	internal static class NavUtils
 	{
+		// Resource keys in the order of the ObjStatus and ObjAction values.
+		private static readonly string[] statusKeys = {
+			"objStatusUnchanged",
+			"objStatusAddedToDB", "objStatusAddedToFS", "objStatusAddedToBoth",
+			"objStatusRemovedFromDB", "objStatusRemovedFromFS", "objStatusRemovedFromBoth",
+			"objStatusModifiedOnDB", "objStatusModifiedOnFS", "objStatusModifiedOnBoth",
+			"objStatusRenamedOnDB", "objStatusRenamedOnFS", "objStatusRenamedOnBoth",
+			"objStatusModifiedRenamedDB", "objStatusModifiedRenamedFS", "objStatusModifiedRenamedBoth" };
+
+		private static readonly string[] actionKeys = {
+			"objActionDoNothing", "objActionAddToDB", "objActionAddToFS",
+			"objActionRemoveFromDB", "objActionRemoveFromFS", "objActionRemoveFromCFG",
+			"objActionModifyOnDB", "objActionModifyOnFS", "objActionRenameOnDB", "objActionRenameOnFS",
+			"objActionModifyAndRenameDB", "objActionModifyAndRenameFS",
+			// REVERTED has no text of its own and shows as the revert it was.
+			"objActionRevert", "objActionRevert", "objActionResolveConflict" };
+
+		private static readonly string[] logActionKeys = {
+			"logActionCommit", "logActionRevert", "logActionRename", "logActionCopyTo", "logActionDelete" };
+
+		/// <summary>
+		/// The ObjType name, e.g. 5 gives "Codeunit". Type folders and export files are named by it.
+		/// </summary>
 		internal static string GetObjTypeName(int iObjType)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return ((ObjType)iObjType).ToString();
 		}
 
+		/// <summary>
+		/// An unknown status (e.g. -1 before the scan) gives an empty text.
+		/// </summary>
 		internal static string GetStatusDescription(int iStatus)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return GetKeyText(statusKeys, iStatus);
 		}
 
 		internal static string GetActionDescription(int iAction)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return GetKeyText(actionKeys, iAction);
 		}
 
 		internal static string GetLogActionDescription(LogAction action)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return GetKeyText(logActionKeys, (int)action);
 		}
 
+		private static string GetKeyText(string[] keys, int iIndex)
+		{
+			if (iIndex < 0 || iIndex >= keys.Length) return String.Empty;
+			return LangUtils.GetResString(keys[iIndex]);
+		}
+
+		/// <summary>
+		/// Color.Empty for unchanged objects, so rows and nodes keep the control's own colour.
+		/// </summary>
 		internal static Color GetStatusBackColor(int iStatus)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			switch (GetStatusImageKey(iStatus))
+			{
+				case "added": return Color.Honeydew;
+				case "removed": return Color.MistyRose;
+				case "modified": return Color.LightYellow;
+				case "renamed": return Color.AliceBlue;
+				case "conflict": return Color.PeachPuff;
+			}
+			return Color.Empty;
 		}
 
+		/// <summary>
+		/// Changes made on both sides are conflicts, except a removal from both.
+		/// </summary>
 		internal static string GetStatusImageKey(int iStatus)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			switch ((ObjStatus)iStatus)
+			{
+				case ObjStatus.ADDED_DB:
+				case ObjStatus.ADDED_FS:
+					return "added";
+				case ObjStatus.REMOVED_DB:
+				case ObjStatus.REMOVED_FS:
+				case ObjStatus.REMOVED_BOTH:
+					return "removed";
+				case ObjStatus.MODIFIED_DB:
+				case ObjStatus.MODIFIED_FS:
+				case ObjStatus.MODIFIED_AND_RENAMED_DB:
+				case ObjStatus.MODIFIED_AND_RENAMED_FS:
+					return "modified";
+				case ObjStatus.RENAMED_DB:
+				case ObjStatus.RENAMED_FS:
+					return "renamed";
+				case ObjStatus.ADDED_BOTH:
+				case ObjStatus.MODIFIED_BOTH:
+				case ObjStatus.RENAMED_BOTH:
+				case ObjStatus.MODIFIED_AND_RENAMED_BOTH:
+					return "conflict";
+			}
+			return "unchanged";
 		}
 
+		/// <summary>
+		/// One name per server, port and database that is usable as a file or folder name, e.g.
+		/// "srv\NAV", "1433", "Cronus" gives "srv_NAV_1433_Cronus". An empty port is left out.
+		/// </summary>
 		internal static string GetUniqueDbFolderName(string sServer, string sPort, string sDatabase)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			string sName = sServer + (String.IsNullOrEmpty(sPort) ? String.Empty : "_" + sPort) + "_" + sDatabase;
+			return FileUtils.GetProperFileName(sName);
 		}
 
+		/// <summary>
+		/// The type folder, or its company subfolder when a company is given. Missing folders are
+		/// created, as FolderData.FindFolder does.
+		/// </summary>
 		internal static FolderData GetFolder(FolderData rootFolder, int iObjType, string sCompany)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return rootFolder.FindFolder(iObjType).FindFolder(sCompany);
 		}
 
 		internal static ObjectData GetObjectData(FolderData rootFolder, int iObjType, string sCompany, int iObjID)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return GetFolder(rootFolder, iObjType, sCompany).GetObject(iObjID);
 		}
 
 		internal static List<ObjectData> GetAllObjects(FolderData rootFolder)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			return rootFolder.GetAllObjects();
 		}
 
+		/// <summary>
+		/// Full paths of the .blb and .txt files of the objects that exist in their folders.
+		/// </summary>
 		internal static List<string> ObjectsToFilesList(List<ObjectData> objs, FolderData rootFolder)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			List<string> alFiles = new List<string>();
+			foreach (ObjectData obj in objs)
+			{
+				string sPath = GetFolder(rootFolder, obj.ObjType, obj.CompanyName).LocalPath + Path.DirectorySeparatorChar;
+				foreach (string sFile in new string[] { sPath + obj.GetObjFileNameBlob(), sPath + obj.GetObjFileNameText() })
+				{
+					if (File.Exists(sFile)) alFiles.Add(sFile);
+				}
+			}
+			return alFiles;
 		}
 
+		/// <summary>
+		/// Empties rootFolder and makes it the database's repository root, with a folder for each
+		/// object type and, under TableData, a folder for each company.
+		/// </summary>
 		internal static void InitFolders(DatabaseInfo dbInfo, FolderData rootFolder, List<string> companies)
 		{
-			throw new NotImplementedException("SQL Server stand-in; connect to a database, scan it and browse its objects");
+			rootFolder.FolderName = GetUniqueDbFolderName(dbInfo.dbServer, dbInfo.dbPort, dbInfo.dbDatabase);
+			rootFolder.LocalPath = dbInfo.navLocalObjsPath;
+			// -1 is no type, so FindFolder(0) does not take the root for the TableData folder.
+			rootFolder.ObjType = -1;
+			rootFolder.CompanyName = String.Empty;
+			rootFolder.Objects = new List<ObjectData>();
+			rootFolder.Folders = new List<FolderData>();
+			rootFolder.DictObjects = new Dictionary<int, ObjectData>();
+			rootFolder.DictFolders = new Dictionary<string, FolderData>();
+
+			foreach (int iObjType in Enum.GetValues(typeof(ObjType)))
+			{
+				FolderData folder = rootFolder.FindFolder(iObjType);
+				if (iObjType == (int)ObjType.TableData)
+				{
+					foreach (string sCompany in companies)
+						folder.FindFolder(sCompany);
+				}
+			}
 		}
 	}
 }
