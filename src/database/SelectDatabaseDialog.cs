@@ -9,8 +9,9 @@ using melremex.navrepo.tools;
 namespace melremex.navrepo.database
 {
 	/// <summary>
-	/// Lists the databases of the server in dbInfo. The connection goes to "master", which every
-	/// server has, so the database typed so far need not exist. A failure is shown in the dialog.
+	/// Lists the databases of the server in dbInfo. The connection names no database (the login's
+	/// default one is used), so the database typed so far need not exist. A failure is shown in
+	/// the dialog.
 	/// </summary>
 	internal class SelectDatabaseDialog : Form
 	{
@@ -38,7 +39,7 @@ namespace melremex.navrepo.database
 			try
 			{
 				List<string> alNames;
-				using (IDbConnection conn = provider.GetDbConnecttion(provider.GetDbConnectionString(dbInfo, "master")))
+				using (IDbConnection conn = provider.GetDbConnecttion(provider.GetDbConnectionString(dbInfo, String.Empty)))
 				{
 					conn.Open();
 					alNames = provider.GetDatabaseNames(conn);
