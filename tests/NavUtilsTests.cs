@@ -11,7 +11,6 @@ namespace melremex.navrepo.tests
 {
 	public class NavUtilsTests
 	{
-		private static readonly object lockInit = new object();
 		private static bool bSettingsLoaded;
 
 		/// <summary>
@@ -35,22 +34,16 @@ namespace melremex.navrepo.tests
 		}
 
 		/// <summary>
-		/// DatabaseInfo reads the client settings, which live under USERPROFILE, and the provider
-		/// factory, which is not safe for parallel first use.
+		/// DatabaseInfo reads the client settings, which live under the test run's USERPROFILE.
 		/// </summary>
 		private static DatabaseInfo CreateDatabaseInfo()
 		{
-			lock (lockInit)
+			if (!bSettingsLoaded && TestEnvironment.UserProfile != null)
 			{
-				if (!bSettingsLoaded)
-				{
-					if (String.IsNullOrEmpty(Environment.GetEnvironmentVariable("USERPROFILE")))
-						Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(Path.GetTempPath(), "navrepo-tests"));
-					ClientSettings.LoadSettings();
-					bSettingsLoaded = true;
-				}
-				return new DatabaseInfo();
+				ClientSettings.LoadSettings();
+				bSettingsLoaded = true;
 			}
+			return new DatabaseInfo();
 		}
 
 		private static ObjectData AddObject(FolderData rootFolder, ObjType type, string sCompany, int iObjID)
