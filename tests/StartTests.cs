@@ -41,6 +41,9 @@ namespace melremex.navrepo.tests
 		[Fact]
 		public void StartShowsConnectDialogOnlyOnceAndExitSavesSettings()
 		{
+			// A start with no settings and no projects, whatever the tests before left there.
+			File.Delete(Path.Combine(sUserDir, "settings.xml"));
+			File.Delete(Path.Combine(sUserDir, "projects.xml"));
 			Thread ui = new Thread(Program.Main);
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
