@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -15,29 +14,6 @@ namespace melremex.navrepo.tests
 	{
 		private readonly string sUserDir = Path.Combine(TestEnvironment.UserProfile, Globals.g_appDirName);
 
-		private static T WaitFor<T>(Func<T> get) where T : class
-		{
-			for (int i = 0; i < 300; i++)
-			{
-				T t = get();
-				if (t != null) return t;
-				Thread.Sleep(100);
-			}
-			throw new TimeoutException();
-		}
-
-		private static void Click(Form form, string sName)
-		{
-			form.Invoke(new MethodInvoker(() =>
-			{
-				object item = form.GetType().GetField(sName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-				if (item is Button)
-					((Button)item).PerformClick();
-				else
-					((ToolStripMenuItem)item).PerformClick();
-			}));
-		}
-
 		[Fact]
 		public void StartShowsConnectDialogOnlyOnceAndExitSavesSettings()
 		{
@@ -49,7 +25,7 @@ namespace melremex.navrepo.tests
 			ui.Start();
 
 			// With no database in the settings, the connect dialog opens by itself.
-			Form connect = WaitFor(() => Application.OpenForms.OfType<DbConnectDialog>().FirstOrDefault());
+			Form connect = UiDriver.WaitFor(() => Application.OpenForms.OfType<DbConnectDialog>().FirstOrDefault());
 			Form frame = Globals.mainForm;
 			Assert.Equal("NavRepository 1.0", frame.Text);
 
@@ -58,8 +34,8 @@ namespace melremex.navrepo.tests
 			Assert.True(second.WaitForExit(20000));
 			Assert.Equal(0, second.ExitCode);
 
-			Click(connect, "btnCancel");
-			Click(frame, "menuNavisionExit");
+			UiDriver.Click(connect, "btnCancel");
+			UiDriver.Click(frame, "menuNavisionExit");
 			Assert.True(ui.Join(20000));
 			Assert.True(File.Exists(Path.Combine(sUserDir, "settings.xml")));
 			Assert.True(File.Exists(Path.Combine(sUserDir, "projects.xml")));
