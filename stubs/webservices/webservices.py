@@ -5,6 +5,9 @@ The program reaches it through its HTTP proxy setting (Options > Settings > prox
 so requests arrive with absolute URLs such as http://www.updates.example/ws/Feedback.asmx.
   POST .../ws/CheckForUpdates.asmx  GetVersionInfo           (SOAP 1.1, document/literal)
   POST .../ws/Feedback.asmx         SendFeedback, SendLog
+  POST .../ws/WebModeler.asmx       GetHelloMessage, CreateWebModel1, GetGoodbyeMessage: opens the data
+                                    package with its key (the scheme of src/tools/CryptoTools.cs) and
+                                    returns a zipped HTML model of its objects, encrypted with that key
   GET  any URL                      the file <data>/<URL path>, e.g. <data>/download/ws/manuals_5.dat
 Data folder:
   version.txt  line 1 version id, line 2 version a.b.c.d, line 3 download URL, the rest the news HTML
@@ -14,7 +17,12 @@ Start: python3 stubs/webservices/webservices.py 8080 stubs/webservices/data
 Port 0 takes a free port. The port is printed on the first line once the server listens.
 """
 import base64
+import hashlib
+import hmac
+import html
+import io
 import itertools
+import zipfile
 import os
 import sys
 import time
@@ -67,12 +75,81 @@ def send_log(data, args):
             f.write(base64.b64decode(args["zippedLogB64"]))
 
 
+# The web model. Data and model files are nonce(16) + data XOR keystream + tag(32), see CryptoTools.cs.
+OBJ_TYPES = ["TableData", "Table", "Form", "Report", "Dataport", "Codeunit", "XMLport", "MenuSuite", "Page"]
+
+
+def hmac256(key, data):
+    return hmac.new(key, data, hashlib.sha256).digest()
+
+
+def xor_keystream(key, nonce, data):
+    enc_key = hmac256(key, b"\x01")
+    stream = b"".join(hmac256(enc_key, nonce + i.to_bytes(4, "big")) for i in range((len(data) + 31) // 32))
+    return (int.from_bytes(data, "big") ^ int.from_bytes(stream[:len(data)], "big")).to_bytes(len(data), "big")
+
+
+def open_data(key, sealed):
+    nonce, data, tag = sealed[:16], sealed[16:-32], sealed[-32:]
+    if not hmac.compare_digest(tag, hmac256(hmac256(key, b"\x02"), nonce + data)):
+        raise ValueError("the data does not match its key")
+    return xor_keystream(key, nonce, data)
+
+
+def seal(key, data):
+    nonce = os.urandom(16)
+    data = xor_keystream(key, nonce, data)
+    return nonce + data + hmac256(hmac256(key, b"\x02"), nonce + data)
+
+
+def object_texts(text):
+    """Splits an export file into {(type name, id): text}; each object starts with 'OBJECT Type ID Name'."""
+    texts = {}
+    for part in ("\n" + text.lstrip("\ufeff")).split("\nOBJECT ")[1:]:
+        words = part.split("\n", 1)[0].strip().lstrip("[").split(" ", 2)
+        texts[(words[0], int(words[1]))] = "OBJECT " + part
+    return texts
+
+
+def create_web_model(data, args):
+    key = base64.b64decode(args["cryptoKey"])
+    with zipfile.ZipFile(io.BytesIO(open_data(key, base64.b64decode(args["inputData"])))) as package:
+        root = ET.fromstring(package.read("Objects.xml"))
+        texts = {}
+        for name in package.namelist():
+            if name.endswith(".txt"):
+                texts.update(object_texts(package.read(name).decode("utf-8")))
+    out = io.BytesIO()
+    with zipfile.ZipFile(out, "w", zipfile.ZIP_DEFLATED) as model:
+        rows = []
+        for type_no, type_name in enumerate(OBJ_TYPES):
+            objs = sorted((int(o.get("id")), o.get("company"), o.get("name")) for o in root if o.get("type") == str(type_no))
+            if objs:
+                rows.append("<h2>%ss</h2><ul>" % type_name)
+            for obj_id, company, name in objs:
+                label = html.escape("%d %s%s" % (obj_id, name, " (%s)" % company if company else ""))
+                if (type_name, obj_id) in texts:
+                    page = "%s_%d.html" % (type_name, obj_id)
+                    model.writestr(page, "<html><body><h1>%s %s</h1><pre>%s</pre></body></html>" % (
+                        type_name, label, html.escape(texts[(type_name, obj_id)])))
+                    label = '<a href="%s">%s</a>' % (page, label)
+                rows.append("<li>%s</li>" % label)
+            if objs:
+                rows.append("</ul>")
+        title = html.escape("%s %s" % (root.get("database"), root.get("company")))
+        model.writestr("index.html", "<html><head><title>%s</title></head><body><h1>%s</h1>%s</body></html>" % (
+            title, title, "\n".join(rows)))
+    return base64.b64encode(seal(key, out.getvalue())).decode("ascii")
+
+
 # Operation name -> function(data folder, {parameter: text}) returning the result text or None.
 OPERATIONS = {
     "GetVersionInfo": get_version_info,     # CheckForUpdates.asmx
     "SendFeedback": send_feedback,          # Feedback.asmx
     "SendLog": send_log,
-    # WebModeler.asmx (GetHelloMessage, CreateWebModel1, GetGoodbyeMessage) goes here.
+    "GetHelloMessage": lambda data, args: "Hello (%s)" % args.get("lang", ""),    # WebModeler.asmx
+    "CreateWebModel1": create_web_model,
+    "GetGoodbyeMessage": lambda data, args: "Goodbye (%s)" % args.get("lang", ""),
 }
 
 
