@@ -22,10 +22,10 @@ import hmac
 import html
 import io
 import itertools
-import zipfile
 import os
 import sys
 import time
+import zipfile
 import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import unquote, urlsplit
