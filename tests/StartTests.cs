@@ -37,6 +37,8 @@ namespace melremex.navrepo.tests
 			UiDriver.Click(connect, "btnCancel");
 			UiDriver.Click(frame, "menuNavisionExit");
 			Assert.True(ui.Join(20000));
+			// The closed window stays in Globals; the tests after this one run without it.
+			Globals.mainForm = null;
 			Assert.True(File.Exists(Path.Combine(sUserDir, "settings.xml")));
 			Assert.True(File.Exists(Path.Combine(sUserDir, "projects.xml")));
 			Assert.True(File.Exists(Path.Combine(sUserDir, "log", "navrepo.log")));
