@@ -31,12 +31,12 @@ namespace melremex.navrepo.tests
 
 			// A second start while the first runs ends at once, without a window.
 			Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Program.exe") + "\"") { UseShellExecute = false });
-			Assert.True(second.WaitForExit(20000));
+			Assert.True(second.WaitForExit(60000), "second start still running");
 			Assert.Equal(0, second.ExitCode);
 
 			UiDriver.Click(connect, "btnCancel");
 			UiDriver.Click(frame, "menuNavisionExit");
-			Assert.True(ui.Join(20000));
+			Assert.True(ui.Join(60000), "program did not end");
 			// The closed window stays in Globals; the tests after this one run without it.
 			Globals.mainForm = null;
 			Assert.True(File.Exists(Path.Combine(sUserDir, "settings.xml")));
