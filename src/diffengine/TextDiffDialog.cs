@@ -380,6 +380,9 @@ namespace melremex.navrepo.diffengine
 				// must first pass the span that holds the selected row, and the next changed span
 				// after it is then selected.
 				bool InCurrentDiffBlock = (lvSource.SelectedIndices.Count == 0);
+				// Each span fills Length rows of both lists, so a span's first row is the sum of
+				// the lengths before it.
+				int iRow = 0;
 
 				// Loop thru the diffLines array from the beginning:
 				for(int i=0;i<diffLines.Count;i++)
@@ -389,10 +392,7 @@ namespace melremex.navrepo.diffengine
 					// If we're not currently in a diff block, find the nearest location of the current cursor position
 					if(InCurrentDiffBlock && dr.Status != DiffResultSpanStatus.NoChange)
 					{
-						// The row is the larger of the two line indexes, e.g. SourceIndex 4 and
-						// DestIndex 7 give row 7. A row outside the left list is skipped and the
-						// search goes on to later spans.
-						CurrentIndex = dr.SourceIndex >= dr.DestIndex ? dr.SourceIndex : dr.DestIndex;
+						CurrentIndex = iRow;
 						if(CurrentIndex >= 0 && CurrentIndex < lvSource.Items.Count)
 						{
 							ListViewItem lvi = lvSource.Items[CurrentIndex];
@@ -404,11 +404,12 @@ namespace melremex.navrepo.diffengine
 					}
 					// Test if the selected index is equal to our currently selected index:
 					int curDiffIndex, endDiffIndex;
-					curDiffIndex = dr.SourceIndex >= dr.DestIndex ? dr.SourceIndex : dr.DestIndex;
+					curDiffIndex = iRow;
 					// A span starting at row 7 with Length 3 covers rows 7 to 9.
 					endDiffIndex = curDiffIndex + dr.Length - 1;
 					if(!InCurrentDiffBlock && curDiffIndex <= CurrentIndex && endDiffIndex >= CurrentIndex)
 						InCurrentDiffBlock = true;
+					iRow += dr.Length;
 				}
 				// Focus returns to the left list even when no further difference was found.
 				if(!lvSource.Focused)
@@ -429,16 +430,18 @@ namespace melremex.navrepo.diffengine
 			{
 				int CurrentIndex = lvSource.SelectedIndices.Count > 0 ? lvSource.SelectedIndices[0] : 0;
 				bool InCurrentDiffBlock = (lvSource.SelectedIndices.Count == 0);
+				int iRow = lvSource.Items.Count;
 
 				// Loop thru the diffLines array from the end:
 				for(int i=diffLines.Count-1;i>=0;i--)
 				{
 					DiffResultSpan dr = (DiffResultSpan)diffLines[i];
+					iRow -= dr.Length;
 
 					// If we're not currently in a diff block, find the nearest location of the current cursor position
 					if(InCurrentDiffBlock && dr.Status != DiffResultSpanStatus.NoChange)
 					{
-						CurrentIndex = dr.SourceIndex >= dr.DestIndex ? dr.SourceIndex : dr.DestIndex;
+						CurrentIndex = iRow;
 						if(CurrentIndex >= 0 && CurrentIndex < lvSource.Items.Count)
 						{
 							ListViewItem lvi = lvSource.Items[CurrentIndex];
@@ -450,7 +453,7 @@ namespace melremex.navrepo.diffengine
 					}
 					// Test if the selected index is equal to our currently selected index:
 					int curDiffIndex, endDiffIndex;
-					curDiffIndex = dr.SourceIndex >= dr.DestIndex ? dr.SourceIndex : dr.DestIndex;
+					curDiffIndex = iRow;
 					endDiffIndex = curDiffIndex + dr.Length - 1;
 					if(!InCurrentDiffBlock && curDiffIndex <= CurrentIndex && endDiffIndex >= CurrentIndex)
 						InCurrentDiffBlock = true;

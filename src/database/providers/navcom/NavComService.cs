@@ -42,7 +42,7 @@ namespace melremex.navrepo.database.providers.navcom
 
 		/// <summary>
 		/// Returns the designer of the client open on the server and database of dbInfo, or null
-		/// when the running clients are on other databases. Throws when no client runs.
+		/// when no client runs on that database.
 		/// </summary>
 		internal static IObjectDesigner GetObjDesigner(DatabaseInfo dbInfo)
 		{
@@ -51,7 +51,6 @@ namespace melremex.navrepo.database.providers.navcom
 			IEnumMoniker enumMonikers;
 			IMoniker moniker;
 			IObjectDesigner designer = null;
-			bool bClientFound = false;
 
 			Marshal.ThrowExceptionForHR(GetRunningObjectTable(0, out rot));
 			Marshal.ThrowExceptionForHR(CreateBindCtx(0, out bindCtx));
@@ -63,7 +62,6 @@ namespace melremex.navrepo.database.providers.navcom
 				object objClient;
 				if (sDisplayName.Contains(CLIENT_MONIKER) && rot.GetObject(moniker, out objClient) == 0)
 				{
-					bClientFound = true;
 					IObjectDesigner clientDesigner = (IObjectDesigner)objClient;
 					if (IsSameDatabase(GetServerData(clientDesigner, sDisplayName), dbInfo))
 						designer = clientDesigner;
@@ -75,9 +73,6 @@ namespace melremex.navrepo.database.providers.navcom
 			Marshal.ReleaseComObject(enumMonikers);
 			Marshal.ReleaseComObject(bindCtx);
 			Marshal.ReleaseComObject(rot);
-
-			if (!bClientFound)
-				throw new Exception(LangUtils.GetResString("objDesignerNoComServer"));
 			return designer;
 		}
 
