@@ -92,10 +92,10 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
-		public void GetObjDesignerThrowsWhenNoClientRuns()
+		public void GetObjDesignerIsNullWhenNoClientRuns()
 		{
 			Environment.SetEnvironmentVariable("NAVCLIENT_DB_FILE", null);
-			Assert.Throws<Exception>(() => NavComService.GetObjDesigner(NewDbInfo("navdb")));
+			Assert.Null(NavComService.GetObjDesigner(NewDbInfo("navdb")));
 		}
 
 		[Fact]
