@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using Xunit;
 using melremex.navrepo.database;
 using melremex.navrepo.service.modeler;
+using melremex.navrepo.settings;
 using melremex.navrepo.tools;
 using melremex.navrepo.webmodel;
 
@@ -68,6 +69,32 @@ namespace melremex.navrepo.tests
 				Assert.Contains("<li>21 Customer Card</li>", sIndex);
 				Assert.StartsWith("OBJECT Table 50000 Stub Setup", File.ReadAllText(Path.Combine(sExportDir, "Table_50000.html")).Split(new[] { "<pre>" }, 2, StringSplitOptions.None)[1]);
 			}
+		}
+
+		/// <summary>
+		/// Import Web Model File: a model that came some other way opens with the random data that
+		/// Prepare Data left in the settings, in a later session too.
+		/// </summary>
+		[Fact]
+		public void ImportModelFile_OpensWithRandomDataStoredBySettings()
+		{
+			BackgroundWorker worker = new BackgroundWorker();
+			worker.WorkerReportsProgress = true;
+			string sDataFile = Path.Combine(sDir, "NAV.dat");
+			List<string> alFiles = new List<string> { ObjNumNameMgr.SaveObjectsXml(sDir, new List<ObjNumNameData>(), "NAV", "") };
+			PrepareDataMgr.ZipDataFiles(sDataFile, sDir, alFiles, worker, null);
+			ClientSettings.LoadSettings();
+			AppSettings.PrepFileRndData = Convert.ToBase64String(CryptoTools.EncryptDataFile(sDataFile));
+			ClientSettings.SaveSettings();
+			WebModeler modeler = new WebModeler();
+			modeler.Proxy = new WebProxy(stub.ProxyUri);
+			string sModelFile = Path.Combine(sDir, "received.dat");
+			File.WriteAllBytes(sModelFile, modeler.CreateWebModel1(File.ReadAllBytes(sDataFile), File.ReadAllBytes(sDataFile + ".key")));
+
+			ClientSettings.LoadSettings();
+			CryptoTools.DecryptDataFile(sModelFile, Convert.FromBase64String(AppSettings.PrepFileRndData));
+			PrepareDataMgr.UnzipDataFiles(sModelFile, Path.Combine(sDir, "model"), worker, null);
+			Assert.Contains("<title>NAV </title>", File.ReadAllText(Path.Combine(sDir, "model", "index.html")));
 		}
 
 		[Fact]
