@@ -312,9 +312,10 @@ namespace melremex.navrepo.logic
         }
 
         /// <summary>
-        /// Creates a second object from the RenameTo values and writes its files in this folder.
-        /// Every file created is added to alSaveRevertFiles so the caller can undo the copy. The
-        /// source object's TextData is replaced with the renamed text as a side effect.
+        /// Creates a second object from the RenameTo values and writes its files in the folder of
+        /// the target company. Every file created is added to alSaveRevertFiles so the caller can
+        /// undo the copy. The source object's TextData is replaced with the renamed text as a side
+        /// effect.
         /// </summary>
         internal static ObjectData CopyObjectIntoRepository(FolderData folder, ObjectData obj, FolderData rootFolder, List<string> alSaveRevertFiles)
         {
@@ -323,11 +324,13 @@ namespace melremex.navrepo.logic
             ObjectData objNew = new ObjectData();
             objNew.ObjType = obj.ObjType;
             objNew.CopyFsObjProps(obj);
-            objNew.AddToProperFolder(rootFolder);
             objNew.CompanyName = obj.RenameToCompany;  // target company name
             objNew.ObjID = obj.RenameToID;
             objNew.ObjName = obj.RenameToName;
             objNew.ObjVersion = obj.RenameToVersion;
+            objNew.AddToProperFolder(rootFolder);
+            FolderData folderTo = NavUtils.GetFolder(rootFolder, obj.ObjType, obj.RenameToCompany);
+            if (!Directory.Exists(folderTo.LocalPath)) Directory.CreateDirectory(folderTo.LocalPath);
             objNew.IsCompiled = obj.IsCompiled;
             // A copy counts as newly added now, by this host and user, and its modified stamp is
             // set equal to that.
@@ -341,7 +344,7 @@ namespace melremex.navrepo.logic
             string objfileBlobTo;
             if (File.Exists(objfileBlobFrom))
             {
-                objfileBlobTo = folder.LocalPath + Path.DirectorySeparatorChar + objNew.GetObjFileNameBlob();
+                objfileBlobTo = folderTo.LocalPath + Path.DirectorySeparatorChar + objNew.GetObjFileNameBlob();
 
                 // An existing target blob is overwritten.
                 File.Copy(objfileBlobFrom, objfileBlobTo, true);
@@ -356,14 +359,14 @@ namespace melremex.navrepo.logic
             {
                 obj.TextData = File.ReadAllText(objfileTextFrom);
                 obj.TextData = ObjPropChanges.RenameObject(obj.TextData, obj.RenameToID, obj.RenameToName, obj.RenameToVersion);
-                objfileTextTo = folder.LocalPath + Path.DirectorySeparatorChar + objNew.GetObjFileNameText();
+                objfileTextTo = folderTo.LocalPath + Path.DirectorySeparatorChar + objNew.GetObjFileNameText();
                 File.WriteAllText(objfileTextTo, obj.TextData);
 
                 alSaveRevertFiles.Add(objfileTextTo);
             }
 
             objNew.IsExistOnFS = true;
-            folder.IsToSaveFolderXml = true;
+            folderTo.IsToSaveFolderXml = true;
 
             return objNew;
         }
