@@ -10,12 +10,11 @@ namespace melremex.navrepo.tests
 	/// <summary>
 	/// The remembered projects of the Project Manager (job 6).
 	/// </summary>
-	[Collection("UserDir")]
 	public class ProjectManagerTests
 	{
 		public ProjectManagerTests()
 		{
-			UserDir.Init();
+			Assert.NotNull(TestEnvironment.UserProfile);
 		}
 
 		private static ProjectData NewProject(string sDatabase)

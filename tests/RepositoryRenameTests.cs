@@ -17,7 +17,6 @@ namespace melremex.navrepo.tests
 	/// Rename, copy and delete of repository objects (jobs 26-28) on a temporary repository, as
 	/// MainFrame calls them. The modal RenameCopyDialog is answered from Application.Idle.
 	/// </summary>
-	[Collection("UserDir")]
 	public class RepositoryRenameTests
 	{
 		private string sRepo;
@@ -26,7 +25,7 @@ namespace melremex.navrepo.tests
 
 		public RepositoryRenameTests()
 		{
-			UserDir.Init();
+			Assert.NotNull(TestEnvironment.UserProfile);
 			ClientSettings.LoadSettings();
 			sRepo = Path.Combine(Path.GetTempPath(), "navrepo-ren-" + Guid.NewGuid().ToString("N"));
 			dbInfo = new DatabaseInfo();
@@ -39,18 +38,18 @@ namespace melremex.navrepo.tests
 			rootFolder.LocalPath = sRepo;
 		}
 
-		private ObjectData AddObject(int iID, string sName)
+		private ObjectData AddObject(int iID, string sName, ObjType type = ObjType.Codeunit, string sCompany = "")
 		{
 			ObjectData obj = new ObjectData();
-			obj.ObjType = (int)ObjType.Codeunit;
+			obj.ObjType = (int)type;
 			obj.ObjID = iID;
 			obj.ObjName = sName;
 			obj.ObjVersion = "V1";
-			obj.CompanyName = string.Empty;
+			obj.CompanyName = sCompany;
 			obj.IsExistOnFS = true;
 			RepositoryActions.SetRepositoryProps(obj, false);
 			obj.AddToProperFolder(rootFolder);
-			string sDir = Path.Combine(sRepo, "Codeunit");
+			string sDir = NavUtils.GetFolder(rootFolder, (int)type, sCompany).LocalPath;
 			Directory.CreateDirectory(sDir);
 			File.WriteAllBytes(Path.Combine(sDir, iID + ".blb"), new byte[] { 1, 2, 3 });
 			File.WriteAllText(Path.Combine(sDir, iID + ".txt"), "OBJECT Codeunit " + iID + " " + sName + "\r\n{\r\n"
@@ -59,7 +58,7 @@ namespace melremex.navrepo.tests
 		}
 
 		/// <summary>Answers the next RenameCopyDialog with the ID and name, or cancels it.</summary>
-		private static void AnswerDialog(string sID, string sName)
+		private static void AnswerDialog(string sID, string sName, string sCompany = "")
 		{
 			EventHandler onIdle = null;
 			onIdle = (s, e) =>
@@ -73,6 +72,7 @@ namespace melremex.navrepo.tests
 					((Button)dlg.CancelButton).PerformClick();
 					return;
 				}
+				dlg.Controls["txtCompany"].Text = sCompany;
 				dlg.Controls["txtID"].Text = sID;
 				dlg.Controls["txtName"].Text = sName;
 				((Button)dlg.AcceptButton).PerformClick();
@@ -101,21 +101,25 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
-		public void CopyKeepsTheSourceAndAddsTheTarget()
+		public void CopyToAnotherCompanyKeepsTheSourceAndFilesTheCopyThere()
 		{
-			ObjectData obj = AddObject(50000, "Source");
-			AnswerDialog("50020", "Target");
+			ObjectData obj = AddObject(3, "Terms", ObjType.TableData, "Alpha");
+			AnswerDialog("3", "Terms", "Beta");
 
 			List<ObjectErrorData> alErrors;
 			List<ObjectData> alDone = RepositoryLogic.RenameOrCopyRepoObjects(dbInfo, rootFolder,
 				new List<ObjectData> { obj }, true, out alErrors);
 
 			Assert.Empty(alErrors);
-			Assert.Equal(50020, alDone.Single().ObjID);
-			Assert.Equal((int)ObjAction.ADDTO_FS, alDone.Single().ActionCommitted);
-			string sDir = Path.Combine(sRepo, "Codeunit");
-			Assert.True(File.Exists(Path.Combine(sDir, "50000.txt")));
-			Assert.StartsWith("OBJECT Codeunit 50020 Target", File.ReadAllText(Path.Combine(sDir, "50020.txt")));
+			ObjectData objCopy = alDone.Single();
+			Assert.Equal("Beta", objCopy.CompanyName);
+			Assert.Equal((int)ObjAction.ADDTO_FS, objCopy.ActionCommitted);
+			Assert.Same(objCopy, NavUtils.GetObjectData(rootFolder, (int)ObjType.TableData, "Beta", 3));
+			Assert.Same(obj, NavUtils.GetObjectData(rootFolder, (int)ObjType.TableData, "Alpha", 3));
+			string sDir = Path.Combine(sRepo, "TableData");
+			Assert.True(File.Exists(Path.Combine(sDir, "Alpha", "3.blb")));
+			Assert.True(File.Exists(Path.Combine(sDir, "Beta", "3.blb")));
+			Assert.Contains("id=\"3\"", File.ReadAllText(Path.Combine(sDir, "Beta", "Beta.xml")));
 		}
 
 		[Fact]
@@ -170,21 +174,6 @@ namespace melremex.navrepo.tests
 			Assert.False(obj.IsExistOnFS);
 			Assert.False(File.Exists(Path.Combine(sRepo, "Codeunit", "50000.blb")));
 			Assert.False(File.Exists(Path.Combine(sRepo, "Codeunit", "50000.txt")));
-		}
-	}
-
-	/// <summary>
-	/// The classes that use the per-user folder run one after another; USERPROFILE is set once to
-	/// a temporary folder before Globals is touched.
-	/// </summary>
-	[CollectionDefinition("UserDir", DisableParallelization = true)]
-	public class UserDir
-	{
-		internal static void Init()
-		{
-			if (Environment.GetEnvironmentVariable("USERPROFILE") == null)
-				Environment.SetEnvironmentVariable("USERPROFILE",
-					Path.Combine(Path.GetTempPath(), "navrepo-tests-" + Guid.NewGuid().ToString("N")));
 		}
 	}
 }
