@@ -16,6 +16,9 @@ namespace melremex.navrepo.tools
 		internal static void RunShellProcess(string sFile, string sArgs)
 		{
 			ProcessStartInfo info = new ProcessStartInfo(sFile, sArgs != null ? sArgs : string.Empty);
+			// Mono's shell runs only executable files; the desktop's opener takes the others.
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+				info = new ProcessStartInfo("xdg-open", "\"" + sFile + "\"");
 			info.UseShellExecute = true;
 			Process.Start(info);
 		}

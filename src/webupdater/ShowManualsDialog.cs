@@ -102,8 +102,13 @@ namespace melremex.navrepo.webupdater
 		{
 			try
 			{
-				// An unreachable site gives an empty list.
-				foreach (ManualData manual in ManualUtils.GetManualsList(FileDownloader.GetServiceContent("manuals", true)))
+				// The downloader logs why the site was not reached and returns nothing.
+				string sManualsXml = FileDownloader.GetServiceContent("manuals", true);
+				if (sManualsXml.Length == 0)
+				{
+					throw new FileNotFoundException(null, "manuals_5.dat");
+				}
+				foreach (ManualData manual in ManualUtils.GetManualsList(sManualsXml))
 				{
 					ListViewItem item = new ListViewItem(new string[] { manual.Description, manual.Version, manual.VersionDate.ToShortDateString() });
 					item.Tag = manual;
