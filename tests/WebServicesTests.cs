@@ -65,6 +65,45 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
+		public void SendLogFile_SendsTheZippedLog()
+		{
+			File.AppendAllText(Path.Combine(Globals.GetPersonalLogDir(), "navrepo.log"), "a line of the log\n");
+			Assert.True(SendFeedbackAction.SendLogFile("user@example.com", "The scan hangs"));
+			string sReceived = Path.Combine(stub.DataDir, "received");
+			Assert.Contains("log file: navrepo.log", File.ReadAllText(Directory.GetFiles(sReceived, "log-*.txt")[0]));
+			int iObjs;
+			Assert.Equal(1, ZipUtils.CountZipFiles(Directory.GetFiles(sReceived, "log-*.zip")[0], out iObjs));
+		}
+
+		[Fact]
+		public void SendLogFile_SendsNothing_WithoutALogFile()
+		{
+			string sLog = Path.Combine(Globals.GetPersonalLogDir(), "navrepo.log");
+			string sReceived = Path.Combine(stub.DataDir, "received");
+			Directory.CreateDirectory(sReceived);
+			int iSent = Directory.GetFiles(sReceived, "log-*").Length;
+			File.AppendAllText(sLog, string.Empty);
+			File.Move(sLog, sLog + ".away");
+			try
+			{
+				Assert.False(SendFeedbackAction.SendLogFile("user@example.com", "The scan hangs"));
+			}
+			finally
+			{
+				File.Move(sLog + ".away", sLog);
+			}
+			Assert.Equal(iSent, Directory.GetFiles(sReceived, "log-*").Length);
+		}
+
+		[Fact]
+		public void CompareVersions_ComparesPartsAsNumbers()
+		{
+			Assert.True(Globals.CompareVersions("1.0.9.0", "1.0.10.0") < 0);
+			Assert.Equal(0, Globals.CompareVersions("1.0.1.0", "1.0.1.0"));
+			Assert.Throws<Exception>(() => Globals.CompareVersions("1.0", "1.0.1.0"));
+		}
+
+		[Fact]
 		public void ManualsList_IsDownloadedAndRead()
 		{
 			ManualData manual = Assert.Single(ManualUtils.GetManualsList(FileDownloader.GetServiceContent("manuals", true)));
