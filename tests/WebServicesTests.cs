@@ -67,7 +67,10 @@ namespace melremex.navrepo.tests
 		[Fact]
 		public void SendLogFile_SendsTheZippedLog()
 		{
-			File.AppendAllText(Path.Combine(Globals.GetPersonalLogDir(), "navrepo.log"), "a line of the log\n");
+			// The log is open for the program's logger once a test has started it.
+			string sLog = Path.Combine(Globals.GetPersonalLogDir(), "navrepo.log");
+			if (!File.Exists(sLog))
+				File.WriteAllText(sLog, "a line of the log\n");
 			Assert.True(SendFeedbackAction.SendLogFile("user@example.com", "The scan hangs"));
 			string sReceived = Path.Combine(stub.DataDir, "received");
 			Assert.Contains("log file: navrepo.log", File.ReadAllText(Directory.GetFiles(sReceived, "log-*.txt")[0]));
@@ -82,7 +85,8 @@ namespace melremex.navrepo.tests
 			string sReceived = Path.Combine(stub.DataDir, "received");
 			Directory.CreateDirectory(sReceived);
 			int iSent = Directory.GetFiles(sReceived, "log-*").Length;
-			File.AppendAllText(sLog, string.Empty);
+			if (!File.Exists(sLog))
+				File.WriteAllText(sLog, string.Empty);
 			File.Move(sLog, sLog + ".away");
 			try
 			{
