@@ -28,11 +28,7 @@ namespace melremex.navrepo.tools
 		/// </summary>
 		internal static void RunUrlProcess(string sUrl)
 		{
-			// Mono 6 on Linux no longer passes a file or address on to xdg-open by itself.
-			if (Environment.OSVersion.Platform == PlatformID.Unix)
-				RunShellProcess("xdg-open", "\"" + sUrl + "\"");
-			else
-				RunShellProcess(sUrl, null);
+			RunShellProcess(sUrl, null);
 		}
 	}
 }
