@@ -59,7 +59,12 @@ namespace melremex.navrepo
 
 				MainFrame frame = new MainFrame(appMutex);
 				Globals.mainForm = frame;
-				Application.Run(frame);
+				// Mono sends the quit message to the main window of the loop, which may be gone by
+				// then; a loop without one gets it, and ends once the main window is closed.
+				ApplicationContext context = new ApplicationContext();
+				Application.Idle += delegate { if (frame.IsDisposed) context.ExitThread(); };
+				frame.Show();
+				Application.Run(context);
 
 				ClientSettings.SaveSettings();
 				Globals.PrjManager.SaveProjectsXml();

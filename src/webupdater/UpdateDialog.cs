@@ -165,8 +165,6 @@ namespace melremex.navrepo.webupdater
           WinUtils.RunShellProcess(this.sSetupFilename, null);
           this.Close();
           Application.Exit();
-          // Under Mono the first Exit only ends the dialog's modal loop; this one ends the main loop.
-          Application.Exit();
         }
       }
       catch (Exception exc) { Globals.ShowError(exc); }
