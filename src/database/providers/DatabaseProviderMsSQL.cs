@@ -451,7 +451,7 @@ namespace melremex.navrepo.database.providers
 		
 		/// <summary>
 		/// When the row is missing, returns null if bIgnoreIfMissing is set and throws otherwise.
-		/// The result carries metadata only: BlobData, BlobHash and LastModified stay unset.
+		/// The result carries metadata only: BlobData and BlobHash stay unset.
 		/// </summary>
 		public ObjDefData CheckObjectData(IDbConnection dbConn, int iType, string sCompany, int iID, bool bIgnoreIfMissing)
 		{
@@ -499,6 +499,7 @@ namespace melremex.navrepo.database.providers
                 od.IsModified = !((Byte)reader["Modified"] == 0);
                 od.IsCompiled = !((Byte)reader["Compiled"] == 0);
                 od.DbmTableNo = (int)reader["DBM Table No_"];
+                od.LastModified = dDate.Date.Add(dTime.TimeOfDay);
 
                 return od;
 			}
