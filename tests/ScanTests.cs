@@ -43,6 +43,10 @@ namespace melremex.navrepo.tests
 		public void Dispose()
 		{
 			stub.Dispose();
+			// The scan's object index in the user folder; a later stand-in may get the same port.
+			if (rootFolder.FolderName != null)
+				foreach (string sFile in Directory.GetFiles(Globals.GetAppUserDir(), FileUtils.GetProperFileName(rootFolder.FolderName) + ".*"))
+					File.Delete(sFile);
 			if (Directory.Exists(sRepo))
 				Directory.Delete(sRepo, true);
 		}
