@@ -143,6 +143,11 @@ namespace melremex.navrepo.webupdater
 			btnSend.Enabled = txtMessage.Text.Trim().Length > 0;
 		}
 
+		protected virtual void Send(string sEmail, string sMessage)
+		{
+			SendFeedbackAction.SendFeedback(sEmail, sMessage, sError, exError);
+		}
+
 		private void btnSend_Click(object sender, EventArgs e)
 		{
 			// An error while sending is shown with OK only, so the error box does not open this
@@ -150,7 +155,7 @@ namespace melremex.navrepo.webupdater
 			bool bSkipFeedback = Globals.SkipFeedbackOnError;
 			try
 			{
-				SendFeedbackAction.SendFeedback(txtEmail.Text.Trim(), txtMessage.Text, sError, exError);
+				Send(txtEmail.Text.Trim(), txtMessage.Text);
 				AppSettings.FeedbackEmail = txtEmail.Text.Trim();
 				MessageBox.Show(LangUtils.GetResString("feedbackSentSuccess"), Globals.g_appName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 				Close();
