@@ -187,7 +187,7 @@ namespace melremex.navrepo.logic
 			try 
 			{
 				// unpack files to temporary directory
-				List<string> alHistFileNames = NavUtils.ObjectsToFilesList(alArchObjects, rootFolder);
+				List<string> alHistFileNames = NavUtils.ObjectsToFilesList(alArchObjects, rootFolder, false);
 				string sBaseRepPath = dbInfo.navLocalObjsPath;
 
 				Globals.ShowStatusMsg(LangUtils.GetResString("revertUnzipping"));

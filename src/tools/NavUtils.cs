@@ -138,9 +138,10 @@ namespace melremex.navrepo.tools
 		}
 
 		/// <summary>
-		/// Full paths of the .blb and .txt files of the objects that exist in their folders.
+		/// Full paths of the .blb and .txt files of the objects that exist in their folders, or of
+		/// all of them when bExistingOnly is false (the reverter names files deleted since the commit).
 		/// </summary>
-		internal static List<string> ObjectsToFilesList(List<ObjectData> objs, FolderData rootFolder)
+		internal static List<string> ObjectsToFilesList(List<ObjectData> objs, FolderData rootFolder, bool bExistingOnly = true)
 		{
 			List<string> alFiles = new List<string>();
 			foreach (ObjectData obj in objs)
@@ -148,7 +149,7 @@ namespace melremex.navrepo.tools
 				string sPath = GetFolder(rootFolder, obj.ObjType, obj.CompanyName).LocalPath + Path.DirectorySeparatorChar;
 				foreach (string sFile in new string[] { sPath + obj.GetObjFileNameBlob(), sPath + obj.GetObjFileNameText() })
 				{
-					if (File.Exists(sFile)) alFiles.Add(sFile);
+					if (!bExistingOnly || File.Exists(sFile)) alFiles.Add(sFile);
 				}
 			}
 			return alFiles;

@@ -1295,7 +1295,7 @@ namespace melremex.navrepo.database.objects
 					if (bExistedBefore)
 					{
 						iStatus = (int)ObjStatus.REMOVED_FS;
-						iAction = (int)ObjAction.REMOVE_FS;
+						iAction = (int)ObjAction.REMOVE_DB;
 					}
 					else
 					{
@@ -1311,7 +1311,7 @@ namespace melremex.navrepo.database.objects
 					if (bExistedBefore)
 					{
 						iStatus = (int)ObjStatus.REMOVED_DB;
-						iAction = (int)ObjAction.REMOVE_DB;
+						iAction = (int)ObjAction.REMOVE_FS;
 					}
 					else
 					{
