@@ -447,6 +447,7 @@ namespace melremex.navrepo.logic
                                     if ( alRevertErr.Count > 0 ) {
                                         alObjErrors.AddRange ( alRevertErr );
                                     }
+                                    err = alRevertErr.Count > 0 ? alRevertErr[0] : null;
                                     // The action is set to REVERTED before the count below, so a
                                     // reverted object is treated as an action done rather than
                                     // DO_NOTHING.
