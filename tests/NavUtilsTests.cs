@@ -100,10 +100,11 @@ namespace melremex.navrepo.tests
 			string sFolder = NavUtils.GetFolder(rootFolder, (int)ObjType.Codeunit, String.Empty).LocalPath;
 			Directory.CreateDirectory(sFolder);
 			File.WriteAllText(Path.Combine(sFolder, "50000.txt"), "OBJECT Codeunit 50000");
+			File.WriteAllText(Path.Combine(sFolder, "Codeunit.xml"), "<navobjs/>");
 
 			List<string> alFiles = NavUtils.ObjectsToFilesList(new List<ObjectData> { objTableData, objCodeunit }, rootFolder);
 
-			Assert.Equal(new List<string> { Path.Combine(sFolder, "50000.txt") }, alFiles);
+			Assert.Equal(new List<string> { Path.Combine(sFolder, "50000.txt"), Path.Combine(sFolder, "Codeunit.xml") }, alFiles);
 			Directory.Delete(rootFolder.LocalPath, true);
 		}
 	}

@@ -57,7 +57,7 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
-		public void NamedUnzipTakesOnlyThoseFilesAndFolderXmls()
+		public void NamedUnzipTakesOnlyThoseFiles()
 		{
 			string sRepo = Path.Combine(sRoot, "repo");
 			string sWanted = WriteFile("repo/Codeunit/50000.txt", "cu text");
@@ -73,7 +73,7 @@ namespace melremex.navrepo.tests
 			}
 			List<string> alNames = new List<string>(Directory.GetFiles(Path.Combine(sDest, "Codeunit"))).ConvertAll(Path.GetFileName);
 			alNames.Sort(string.CompareOrdinal);
-			Assert.Equal(new[] { "50000.txt", "Codeunit.xml" }, alNames);
+			Assert.Equal(new[] { "50000.txt" }, alNames);
 		}
 
 		[Fact]

@@ -28,18 +28,8 @@ namespace melremex.navrepo.logic
 			data.UserPerformed = sUserName;
 			data.ZipFile = sName + ".zip";
 
-			// the objects' files, plus the index XMLs of their folders (the reverter reads them)
+			// the objects' files and the index XMLs of their folders (the reverter reads them)
 			List<string> alFiles = NavUtils.ObjectsToFilesList(data.Objects, rootFolder);
-			foreach (ObjectData obj in data.Objects)
-			{
-				FolderData folder = NavUtils.GetFolder(rootFolder, obj.ObjType, obj.CompanyName);
-				if (folder == null) continue;
-				string sXmlFile = folder.LocalPath + Path.DirectorySeparatorChar + FileUtils.GetProperFileName(folder.FolderName) + ".xml";
-				if (File.Exists(sXmlFile) && !alFiles.Contains(sXmlFile))
-				{
-					alFiles.Add(sXmlFile);
-				}
-			}
 			using (ZipOutputStream zos = new ZipOutputStream(File.Create(sDir + Path.DirectorySeparatorChar + data.ZipFile)))
 			{
 				zos.SetLevel(6);

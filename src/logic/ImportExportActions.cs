@@ -109,17 +109,6 @@ namespace melremex.navrepo.logic
             try
             {
                 List<string> alFiles = NavUtils.ObjectsToFilesList(alObjects, rootFolder);
-                // The folder index XMLs go too: they list the repository objects, and the import
-                // deletes every file of a folder that the archive lacks.
-                foreach (ObjectData obj in alObjects)
-                {
-                    FolderData folder = NavUtils.GetFolder(rootFolder, obj.ObjType, obj.CompanyName);
-                    string sXmlFile = folder.LocalPath + Path.DirectorySeparatorChar + FileUtils.GetProperFileName(folder.FolderName) + ".xml";
-                    if (File.Exists(sXmlFile) && !alFiles.Contains(sXmlFile))
-                    {
-                        alFiles.Add(sXmlFile);
-                    }
-                }
                 string sRepoFile;
                 string sIgnFile;
                 // A whole-repository export also carries the repository XML from the user app

@@ -138,18 +138,21 @@ namespace melremex.navrepo.tools
 		}
 
 		/// <summary>
-		/// Full paths of the .blb and .txt files of the objects that exist in their folders, or of
-		/// all of them when bExistingOnly is false (the reverter names files deleted since the commit).
+		/// Full paths of the .blb and .txt files of the objects, with the index XML of their folders
+		/// (it lists them in the repository), that exist; or of all of them when bExistingOnly is
+		/// false (the reverter names files deleted since the commit).
 		/// </summary>
 		internal static List<string> ObjectsToFilesList(List<ObjectData> objs, FolderData rootFolder, bool bExistingOnly = true)
 		{
 			List<string> alFiles = new List<string>();
 			foreach (ObjectData obj in objs)
 			{
-				string sPath = GetFolder(rootFolder, obj.ObjType, obj.CompanyName).LocalPath + Path.DirectorySeparatorChar;
-				foreach (string sFile in new string[] { sPath + obj.GetObjFileNameBlob(), sPath + obj.GetObjFileNameText() })
+				FolderData folder = GetFolder(rootFolder, obj.ObjType, obj.CompanyName);
+				string sPath = folder.LocalPath + Path.DirectorySeparatorChar;
+				foreach (string sFile in new string[] { sPath + obj.GetObjFileNameBlob(), sPath + obj.GetObjFileNameText(),
+					sPath + FileUtils.GetProperFileName(folder.FolderName) + ".xml" })
 				{
-					if (!bExistingOnly || File.Exists(sFile)) alFiles.Add(sFile);
+					if ((!bExistingOnly || File.Exists(sFile)) && !alFiles.Contains(sFile)) alFiles.Add(sFile);
 				}
 			}
 			return alFiles;

@@ -137,7 +137,7 @@ namespace melremex.navrepo.tools
 		}
 
 		/// <summary>
-		/// hsNames null extracts every file; otherwise the named entries and all .xml entries.
+		/// hsNames null extracts every file; otherwise only the named entries.
 		/// </summary>
 		private static void Unzip(ZipInputStream inStream, string sDestDir, HashSet<string> hsNames, bool bOverwrite, BackgroundWorker worker, RepoScanDialog dlg)
 		{
@@ -155,7 +155,7 @@ namespace melremex.navrepo.tools
 					throw new OperationCanceledException();
 				}
 				if (!entry.IsFile) continue;
-				if (hsNames != null && !hsNames.Contains(entry.Name) && !entry.Name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)) continue;
+				if (hsNames != null && !hsNames.Contains(entry.Name)) continue;
 
 				string sFile = Path.Combine(sDestDir, entry.Name.Replace('/', Path.DirectorySeparatorChar));
 				if (bOverwrite || !File.Exists(sFile))
