@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 using melremex.navrepo.database;
 using melremex.navrepo.database.objects;
@@ -206,6 +207,46 @@ namespace melremex.navrepo.tests
 
 			Assert.Single(HistoryLogic.GetHistoryActionsForPeriod(DateTime.Today, DateTime.Today, repo.DbInfo));
 			Assert.Equal((int)ObjStatus.MODIFIED_FS, obj.Status);
+		}
+
+		[Fact]
+		public void RepositoryChangeStaysPendingWhenAnotherObjectOfItsFolderIsCommitted()
+		{
+			repo.Commit(repo.Scan());
+			// another user's later commit of Codeunit 1: only its time differs
+			string sXml = Path.Combine(repo.FolderPath(ObjType.Codeunit), "Codeunit.xml");
+			XDocument doc = XDocument.Load(sXml);
+			XElement entry = doc.Root.Elements("obj").Single(e => (string)e.Attribute("id") == "1");
+			entry.SetAttributeValue("modified", (long)entry.Attribute("modified") + TimeSpan.TicksPerDay);
+			doc.Save(sXml);
+			repo.ChangeInDb(ObjType.Codeunit, 50000, new byte[] { 1 });
+			repo.Scan();
+			Assert.Equal((int)ObjStatus.MODIFIED_FS, repo.Obj(ObjType.Codeunit, 1).Status);
+
+			Assert.Empty(repo.Commit(new List<ObjectData> { repo.Obj(ObjType.Codeunit, 50000) }));
+
+			Assert.Equal((int)ObjStatus.MODIFIED_FS, Assert.Single(repo.Scan()).Status);
+		}
+
+		[Fact]
+		public void VersionBumpKeepsTheNameTheDatabaseGaveTheObject()
+		{
+			repo.Commit(repo.Scan());
+			using (IDbConnection conn = repo.Provider.GetDbConnecttion(repo.Provider.GetDbConnectionString(repo.DbInfo, repo.DbInfo.dbDatabase)))
+			{
+				conn.Open();
+				repo.Provider.RenameObject(conn, (int)ObjType.Report, string.Empty, 50000, string.Empty, 50000, "Renamed", "STUB1.00");
+			}
+			repo.ChangeInDb(ObjType.Report, 50000, new byte[] { 9 });
+			ObjectData obj = Assert.Single(repo.Scan());
+			Assert.Equal((int)ObjStatus.MODIFIED_DB, obj.Status);
+			AppSettings.IsIncrementObjVersion = true;
+
+			Assert.Empty(repo.Commit(new List<ObjectData> { obj }));
+
+			ObjDefData od = repo.LoadFromDb(ObjType.Report, 50000);
+			Assert.Equal("Renamed", od.ObjName);
+			Assert.Equal("STUB1.01", od.VersionList);
 		}
 
 		[Fact]

@@ -72,7 +72,9 @@ namespace melremex.navrepo.tests
 					((Button)dlg.CancelButton).PerformClick();
 					return;
 				}
-				dlg.Controls["txtCompany"].Text = sCompany;
+				// a disabled box takes no typing
+				if (dlg.Controls["txtCompany"].Enabled)
+					dlg.Controls["txtCompany"].Text = sCompany;
 				dlg.Controls["txtID"].Text = sID;
 				dlg.Controls["txtName"].Text = sName;
 				((Button)dlg.AcceptButton).PerformClick();
@@ -120,6 +122,21 @@ namespace melremex.navrepo.tests
 			Assert.True(File.Exists(Path.Combine(sDir, "Alpha", "3.blb")));
 			Assert.True(File.Exists(Path.Combine(sDir, "Beta", "3.blb")));
 			Assert.Contains("id=\"3\"", File.ReadAllText(Path.Combine(sDir, "Beta", "Beta.xml")));
+		}
+
+		[Fact]
+		public void CopyOfAnObjectWithoutCompanyStaysInItsTypeFolder()
+		{
+			ObjectData obj = AddObject(50000, "Mine");
+			AnswerDialog("50001", "Mine 2", "Beta");
+
+			List<ObjectErrorData> alErrors;
+			List<ObjectData> alDone = RepositoryLogic.RenameOrCopyRepoObjects(dbInfo, rootFolder,
+				new List<ObjectData> { obj }, true, out alErrors);
+
+			Assert.Empty(alErrors);
+			Assert.Same(alDone.Single(), NavUtils.GetObjectData(rootFolder, (int)ObjType.Codeunit, string.Empty, 50001));
+			Assert.True(File.Exists(Path.Combine(sRepo, "Codeunit", "50001.blb")));
 		}
 
 		[Fact]

@@ -171,6 +171,21 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
+		public void RefreshDropsAnObjectGoneFromBothSides()
+		{
+			Scan();
+			CommitAll();
+			using (IDbConnection conn = Open())
+				provider.DeleteObject(conn, (int)ObjType.Form, "", 21);
+			EditFolderXml(ObjType.Form, root => root.Elements("obj").Single(e => (string)e.Attribute("id") == "21").Remove());
+			File.Delete(Path.Combine(sRepo, "Form", "21.blb"));
+
+			Scan();
+
+			Assert.Null(Find(ObjType.Form, 21));
+		}
+
+		[Fact]
 		public void WithoutUnmodifiedObjectsTheScanStillChecksCommittedOnes()
 		{
 			Scan();

@@ -172,7 +172,6 @@ namespace melremex.navrepo.database
 
         /// <summary>
         /// All checks run before any field is written, so a failed check leaves dbInfo unchanged.
-        /// The user name is required even with Windows authentication.
         /// </summary>
         private void SetDatabaseInfo(bool bCheckDatabase, bool bCheckCompany)
         {
@@ -183,7 +182,7 @@ namespace melremex.navrepo.database
             if (this.txtDbServer.Text.Trim().Length == 0)
                 throw new Exception(LangUtils.GetResString("dbServerMandatory"));
 
-            if (this.txtDbUser.Text.Trim().Length == 0)
+            if (!this.cbUseWinAuth.Checked && this.txtDbUser.Text.Trim().Length == 0)
                 throw new Exception(LangUtils.GetResString("dbUserMandatory"));
 
             if (bCheckDatabase && this.txtDatabase.Text.Trim().Length == 0)
@@ -289,6 +288,7 @@ namespace melremex.navrepo.database
                 SelectDbServerDialog dlg = new SelectDbServerDialog(dbProvider.GetDbProviderName());
                 dlg.SelectedServer = txtDbServer.Text;
                 dlg.ShowDialog(this);
+                dlg.Dispose();
 
                 string server = dlg.SelectedServer;
                 if (server != null && server.Length > 0)
@@ -387,6 +387,7 @@ namespace melremex.navrepo.database
                 SelectDatabaseDialog dlg = new SelectDatabaseDialog(dbProvider, dbInfo);
                 dlg.SelectedDatabase = txtDatabase.Text;
                 dlg.ShowDialog(this);
+                dlg.Dispose();
 
                 string database = dlg.SelectedDatabase;
                 if (database != null && database.Length > 0)

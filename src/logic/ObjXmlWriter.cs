@@ -205,7 +205,7 @@ namespace melremex.navrepo.logic
                             XmlUtils.SetAttribute(objXmlElement, "id", objData.ObjIDFS);
                             XmlUtils.SetAttribute(objXmlElement, "name", objData.ObjNameFS);
                             XmlUtils.SetAttribute(objXmlElement, "size", objData.BlobSizeFS);
-                            XmlUtils.SetAttribute(objXmlElement, "modified", objData.LastModified);
+                            XmlUtils.SetAttribute(objXmlElement, "modified", objData.LastModifiedFS);
                             XmlUtils.SetAttribute(objXmlElement, "version", objData.ObjVersionFS);
                             XmlUtils.SetAttribute(objXmlElement, "company", objData.CompanyNameFS);
                             XmlUtils.SetAttribute(objXmlElement, "mod", objData.IsModifiedFS);

@@ -554,7 +554,7 @@ namespace melremex.navrepo.logic
                 dbObjDef.VersionList = ObjPropChanges.IncrementVersion(dbObjDef.VersionList);
                 // This renames to the same company, ID and name with only a new version, which
                 // writes the bumped version tag without any text.
-                this.provider.RenameObject(this.dbConn, obj.ObjType, obj.CompanyName, obj.ObjID, obj.CompanyName, obj.ObjID, obj.ObjName, dbObjDef.VersionList);
+                this.provider.RenameObject(this.dbConn, obj.ObjType, obj.CompanyName, obj.ObjID, obj.CompanyName, obj.ObjID, dbObjDef.ObjName, dbObjDef.VersionList);
             }
 
             // Try to reload object back ... error will be thrown if incompatible languages between exported file and user's nav client session

@@ -763,8 +763,10 @@ namespace melremex.navrepo.logic
                             // Cancelling the dialog stops all remaining objects. Objects already
                             // renamed or copied are kept, and their folder configs are still saved
                             // below.
+                            dlgRename.Dispose ();
                             break;
                         }
+                        dlgRename.Dispose ();
 
                         // Rename/Copy
                         ObjectData objNested = obj;

@@ -301,6 +301,7 @@ namespace melremex.navrepo.main
 
 				UpdateDialog dlg = new UpdateDialog(lNewVersion);
 				dlg.ShowDialog(this);
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -719,6 +720,12 @@ namespace melremex.navrepo.main
 				menuObjectActionRenameRepository.Visible= false;
 				menuObjectActionModifyRenameDatabase.Visible   = false;
 				menuObjectActionModifyRenameRepository.Visible = false;
+				// The advanced items follow the settings. Their separator shows only if at least
+				// one of them is enabled.
+				menuObjectsCopyTo.Visible = AppSettings.IsAllowObjCopyTo;
+				menuObjectsRename.Visible = AppSettings.IsAllowObjRename;
+				menuObjectsDelete.Visible = AppSettings.IsAllowObjDelete;
+				sepAdvancedFuncs.Visible = (AppSettings.IsAllowObjCopyTo || AppSettings.IsAllowObjRename || AppSettings.IsAllowObjDelete);
 
 				List<ObjectData> alObjects = GetSelectedObjects();
 				if (alObjects.Count == 0)
@@ -748,7 +755,7 @@ namespace melremex.navrepo.main
 					menuObjectActionAddDB.Visible          = true;
 					menuObjectActionAddRepository.Visible  = true;
 					menuObjectActionRemoveDB.Visible       = true;
-					menuObjectActionAddRepository.Visible  = true;
+					menuObjectActionRemoveRepository.Visible = true;
 					break;
 				case (int)ObjStatus.REMOVED_DB:
 					menuObjectActionRemoveRepository.Visible= true;
@@ -777,12 +784,6 @@ namespace melremex.navrepo.main
 					menuObjectActionModifyRenameRepository.Visible = true;
 					break;
 				}
-				// The advanced items follow the settings. Their separator shows only if at least
-				// one of them is enabled.
-				menuObjectsCopyTo.Visible = AppSettings.IsAllowObjCopyTo;
-				menuObjectsRename.Visible = AppSettings.IsAllowObjRename;
-				menuObjectsDelete.Visible = AppSettings.IsAllowObjDelete;
-				sepAdvancedFuncs.Visible = (AppSettings.IsAllowObjCopyTo || AppSettings.IsAllowObjRename || AppSettings.IsAllowObjDelete);
 			}
 			catch(Exception ex)
 			{
@@ -863,6 +864,7 @@ namespace melremex.navrepo.main
 					return;
 				ObjectPropsDialog dlg = new ObjectPropsDialog(objData);
 				dlg.ShowDialog(this);
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{

@@ -80,6 +80,7 @@ namespace melremex.navrepo.main
                 DateTime dtFirstDate = HistoryLogic.GetFirstHistoryDate(info);
                 ObjectLogDialog dlgLog = new ObjectLogDialog(objTmp, dtFirstDate, DateTime.Now, info, rootFolder);
                 dlgLog.ShowDialog(this);
+                dlgLog.Dispose();
                 // The screen and output are rebuilt only when the log dialog reverted something.
                 if (dlgLog.HaveObjectsReverted)
                 {
@@ -487,6 +488,7 @@ namespace melremex.navrepo.main
                 DateTime dtFirstDate = HistoryLogic.GetFirstHistoryDate(info);
                 ObjectLogDialog dlgLog = new ObjectLogDialog(objTmp, dtFirstDate, DateTime.Now, info, rootFolder);
                 dlgLog.ShowDialog(this);
+                dlgLog.Dispose();
                 if (dlgLog.HaveObjectsReverted)
                 {
                     RebuildScreen(false, true);

@@ -427,6 +427,7 @@ namespace melremex.navrepo.main
                 // passes the current info.
                 DbConnectDialog conDlg = new DbConnectDialog(dbInfo);
                 conDlg.ShowDialog(this);
+                conDlg.Dispose();
 
                 // The busy check is repeated after the modal dialog, so a scan starts only if no
                 // worker is running at that moment.
@@ -461,6 +462,7 @@ namespace melremex.navrepo.main
                 DatabaseInfo dbInfo = ClientSettings.GetDatabaseInfo();
                 DbConnectDialog conDlg = new DbConnectDialog(dbInfo);
                 conDlg.ShowDialog(this);
+                conDlg.Dispose();
                 if (!conDlg.IsCancelled)
                 {
                     RepoScanDialog dlgProgress = new RepoScanDialog();
@@ -490,6 +492,7 @@ namespace melremex.navrepo.main
 
                 ShowRepoFolderDialog rptDlg = new ShowRepoFolderDialog(dbInfo);
                 rptDlg.ShowDialog(this);
+                rptDlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -844,6 +847,7 @@ namespace melremex.navrepo.main
                     dlgProgress.Show(this);
                     workerScan.RunWorkerAsync(dlgProgress); // re-scan repo objects
 				}
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -864,6 +868,7 @@ namespace melremex.navrepo.main
 
 				PrepareDataDialog dlg = new PrepareDataDialog(dbInfo, false);
 				dlg.ShowDialog(this);
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -880,6 +885,7 @@ namespace melremex.navrepo.main
 
                 PrepareDataDialog dlg = new PrepareDataDialog(dbInfo, true);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -903,6 +909,7 @@ namespace melremex.navrepo.main
                     // the new maximum.
                     numHistoryDays.Maximum = AppSettings.KeepHistoryDays;
                 }
+                dlg.Dispose();
             }
 			catch (Exception ex)
 			{
@@ -916,6 +923,7 @@ namespace melremex.navrepo.main
             {
                 UpdateDialog dlg = new UpdateDialog(0L);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -929,6 +937,7 @@ namespace melremex.navrepo.main
             {
                 melremex.navrepo.licmgr.LicenseInfoDialog dlg = new melremex.navrepo.licmgr.LicenseInfoDialog();
                 dlg.ShowDialog(this);
+                dlg.Dispose();
                 if (dlg.NewLicenceRequested)
                 {
                     // The mutex is released before the restart so the new instance can acquire it.
@@ -955,6 +964,7 @@ namespace melremex.navrepo.main
             {   
                 ShowManualsDialog dlg = new ShowManualsDialog();
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -968,6 +978,7 @@ namespace melremex.navrepo.main
 			{
                 SendFeedbackDialog dlg = new SendFeedbackDialog(null, null, null);
 				dlg.ShowDialog(this);
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -981,6 +992,7 @@ namespace melremex.navrepo.main
 			{
 				SendLogDialog dlg = new SendLogDialog(null);
 				dlg.ShowDialog(this);
+				dlg.Dispose();
 			}
 			catch (Exception ex)
 			{

@@ -179,7 +179,7 @@ namespace melremex.navrepo.main {
                     iFromIndex = gridObjects.SelectedRows.Count > 0 ? gridObjects.SelectedRows[0].Index + 1 : 0;
 
                 string sPattern = cmbFindWhat.Text;
-                if (sPattern.Length > 0 && cmbFindWhat.Items.Contains(sPattern)) cmbFindWhat.Items.Add(sPattern);
+                if (sPattern.Length > 0 && !cmbFindWhat.Items.Contains(sPattern)) cmbFindWhat.Items.Add(sPattern);
 
                 bool bMatches = false;
 

@@ -31,6 +31,8 @@ namespace melremex.navrepo.main
 			this.Text = LangUtils.GetResString(bCopyToObject ? "renDlgTitleCopyTo" : "renDlgTitleRename");
 			this.lblObject.Text = obj.ToString();
 			this.txtCompany.Text = obj.CompanyName;
+			// Only table data lives in company folders
+			this.txtCompany.Enabled = (obj.ObjType == (int)ObjType.TableData);
 			this.txtID.Text = obj.ObjID.ToString();
 			this.txtName.Text = obj.ObjName;
 			this.txtVersion.Text = obj.ObjVersion;

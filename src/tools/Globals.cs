@@ -124,6 +124,7 @@ namespace melremex.navrepo.tools
 					new SendFeedbackDialog(emailAddr,  sMessage, null);
 				
 				feedbackDlg.ShowDialog();					
+				feedbackDlg.Dispose();
 			}
 
 		}
@@ -220,6 +221,7 @@ namespace melremex.navrepo.tools
                     new SendFeedbackDialog(emailAddr, sMsg, sendException);
 
                 feedbackDlg.ShowDialog();
+                feedbackDlg.Dispose();
 			}
 		}
 

@@ -287,6 +287,7 @@ namespace melremex.navrepo.webmodel
 
                 SendDataByEmailDialog dlg = new SendDataByEmailDialog(sDataFile);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception l_ex)
             {
@@ -330,6 +331,7 @@ namespace melremex.navrepo.webmodel
             {
                 SendLogDialog dlg = new SendLogDialog(LangUtils.GetResString("prepInvokeUnsuccessful"));
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
             catch (Exception l_ex)
             {

@@ -190,7 +190,7 @@ namespace melremex.navrepo.database.objects
         public void SetObjectsStatuses()
         {
             RepositoryActions ra = new RepositoryActions(null, null, null);
-            foreach (ObjectData obj in alObjects)
+            foreach (ObjectData obj in alObjects.ToArray())
             {
                 // The save flag is only ever set here, never cleared, so one changed object is
                 // enough to mark the folder.
@@ -200,7 +200,7 @@ namespace melremex.navrepo.database.objects
                     ra.RemoveFromConfig(this, obj);
                 }
             }
-            // FinishActions runs once, after every stale object in this folder is queued, and
+            // FinishActions runs once, after every stale object in this folder is removed, and
             // before the subfolders are visited.
             ra.FinishActions();
             ra = null;
