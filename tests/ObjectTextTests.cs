@@ -184,6 +184,30 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
+		public void ModifyAndRenameOfATableInTheDatabaseIsRefusedAndLeavesTheObject()
+		{
+			EditInClient("OBJECT Table 50001 Items\r\n{\r\n  OBJECT-PROPERTIES\r\n  {\r\n    Version List=T1;\r\n  }\r\n}\r\n");
+			Scan();
+			ObjectData obj = NavUtils.GetObjectData(rootFolder, (int)ObjType.Table, string.Empty, 50001);
+			Commit(obj, DateTime.Now);
+			string sXml = Path.Combine(dbInfo.navLocalObjsPath, "Table", "Table.xml");
+			File.WriteAllText(sXml, File.ReadAllText(sXml).Replace("name=\"Items\"", "name=\"Stock\""));
+			Scan();
+			obj = NavUtils.GetObjectData(rootFolder, (int)ObjType.Table, string.Empty, 50001);
+			Assert.Equal((int)ObjStatus.RENAMED_FS, obj.Status);
+			// as ChangeActionOfSelectedRows
+			obj.Action = (int)ObjAction.MODIFY_AND_RENAME_DB;
+			obj.SetActionDependentData();
+			List<ObjectErrorData> alErrors;
+
+			RepositoryLogic.CommitActions(dbInfo, rootFolder, new List<ObjectData> { obj }, out alErrors, NewWorker(), null);
+
+			Assert.Equal("Rename: " + LangUtils.GetResString("objTypeTable"), Assert.Single(alErrors).ErrorMessage);
+			Assert.Equal("Items", obj.ObjNameDB);
+			Assert.Equal("Stock", obj.RenameToName);
+		}
+
+		[Fact]
 		public void RevertImportsTheLastCommittedTextThroughTheDesigner()
 		{
 			Commit(Scan(), DateTime.Now);
@@ -276,6 +300,8 @@ namespace melremex.navrepo.tests
 			string sFixed = ObjPropChanges.FixObjectNameAsNeeded(TEXT_V1, "Sales]Tools;");
 			Assert.StartsWith(Nl("OBJECT [Codeunit 50000 Sales]]Tools;]\r\n"), sFixed);
 			Assert.Contains("Version List=V1;", sFixed);
+			// a Version List that is already bracketed stays as it is
+			Assert.Contains("Version List=[A;B];", ObjPropChanges.FixObjectNameAsNeeded(TEXT_V1.Replace("=V1;", "=[A;B];"), "X"));
 		}
 
 		[Fact]

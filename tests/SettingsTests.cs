@@ -58,6 +58,24 @@ namespace melremex.navrepo.tests
 		}
 
 		[Fact]
+		public void ProxyAddressGetsTheHttpSchemeOnlyWithoutOne()
+		{
+			foreach (string sTyped in new string[] { "127.0.0.1:8080", "https://127.0.0.1:8443" })
+			{
+				RunDialog(dlg =>
+				{
+					TextBox txt = Find<TextBox>(dlg, "txtHttpProxyUrl");
+					Find<TabControl>(dlg, "tabOptions").SelectedIndex = 2;
+					txt.Focus();
+					txt.Text = sTyped;
+					Find<Button>(dlg, "btnOK").Focus();
+				});
+				ClientSettings.LoadSettings();
+				Assert.Equal(sTyped.StartsWith("https") ? sTyped : "http://" + sTyped, AppSettings.HttpProxyUri);
+			}
+		}
+
+		[Fact]
 		public void UnlimitedHistoryIsKeptAsMaxValue()
 		{
 			AppSettings.KeepHistoryDays = 30;

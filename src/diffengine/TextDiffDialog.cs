@@ -222,6 +222,8 @@ namespace melremex.navrepo.diffengine
 			this.lvDestination.OwnerDraw = true;
 			this.lvSource.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.lvSource_DrawItem);
 			this.lvDestination.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.lvDestination_DrawItem);
+			this.lvSource.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.lv_DrawSubItem);
+			this.lvDestination.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.lv_DrawSubItem);
 		}
 
 		private void TextDiffDialog_Load(object sender, EventArgs e)
@@ -365,6 +367,12 @@ namespace melremex.navrepo.diffengine
 			// Syncs top visible item of left and right listviews.
 			if(lvSource.TopItem.Index != lvDestination.TopItem.Index)
 				lvSource.TopItem = lvSource.Items[lvDestination.TopItem.Index];
+		}
+
+		// In Details view an owner-drawn list draws the line number and text columns only here.
+		private void lv_DrawSubItem(object sender, DrawListViewSubItemEventArgs e)
+		{
+			e.DrawDefault = true;
 		}
 
 

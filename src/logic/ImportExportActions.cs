@@ -329,12 +329,9 @@ namespace melremex.navrepo.logic
                     File.Delete(sTrgFile);
                 }
                 File.Move(sSrcFile, sTrgFile);
-                // Only removes the entry when the built path matches the GetFiles string exactly,
-                // since List.Contains compares ordinally and is case-sensitive.
-                if (alTargetFiles.Contains(sTrgFile))
-                {
-                    alTargetFiles.Remove(sTrgFile);
-                }
+                // The entry is removed whatever the letter case of the built path, so on a
+                // case-insensitive file system the cleanup below cannot delete the moved file.
+                alTargetFiles.RemoveAll(s => string.Equals(s, sTrgFile, StringComparison.OrdinalIgnoreCase));
                 // Throttles UI updates to about one per wall-clock second. The field is shared
                 // across calls, so the throttle spans folders. Invoke is synchronous and marshals
                 // to the UI thread, because this runs on the worker thread.

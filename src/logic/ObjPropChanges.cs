@@ -40,20 +40,20 @@ namespace melremex.navrepo.logic
                     return null;
 
                 s = sr.ReadLine();
-                if (s.Trim().StartsWith(PROP_LEFT_BRACE))
+                if (s != null && s.Trim().StartsWith(PROP_LEFT_BRACE))
                     sbBuf.AppendLine(s);
                 else
                     return null;
 
                 s = sr.ReadLine();
-                if (s.Trim().StartsWith(ObjPropChanges.PROP_OBJECT_PROPS))
+                if (s != null && s.Trim().StartsWith(ObjPropChanges.PROP_OBJECT_PROPS))
                     sbBuf.AppendLine(s);
                 else
                     return null;
 
 
                 s = sr.ReadLine();
-                if (!s.Trim().StartsWith(ObjPropChanges.PROP_LEFT_BRACE))
+                if (s == null || !s.Trim().StartsWith(ObjPropChanges.PROP_LEFT_BRACE))
                     return null;
 
                 // The loop starts on the opening brace of the property block, so that brace is
@@ -182,13 +182,14 @@ namespace melremex.navrepo.logic
                         if (bPostfixSemi)
                             sOldVersion = sOldVersion.Substring(0, sOldVersion.Length - 1).Trim();
 
-                        // A null version keeps the old Version List value, quoted if it needs it.
+                        // A null version keeps the old Version List value as it is written, already
+                        // bracketed if it needed it.
                         if (sRenToVersion == null)
                             sRenToVersion = sOldVersion;
 
-                        // A value holding any of {}; is wrapped in brackets, and each ']' inside
+                        // A new value holding any of {}; is wrapped in brackets, and each ']' inside
                         // is doubled. So "A;B" is written as "[A;B]".
-                        if (sRenToVersion.IndexOfAny(ObjPropChanges.EXTRA_CHARS.ToCharArray()) >= 0)
+                        else if (sRenToVersion.IndexOfAny(ObjPropChanges.EXTRA_CHARS.ToCharArray()) >= 0)
                         {
                             sRenToVersion = "[" + sRenToVersion.Replace("]", "]]") + "]";
                         }

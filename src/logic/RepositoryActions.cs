@@ -135,13 +135,13 @@ namespace melremex.navrepo.logic
             try
             {
                 // Tables are never deleted through the provider here. The objTypeTable error is
-                // returned, and the lines after this branch run for both branches.
+                // returned and the object stays as it is.
                 if (obj.ObjType != (int)ObjType.Table)
                     provider.DeleteObject(dbConn, obj.ObjType, obj.CompanyName, obj.ObjID);
                 else
                 {
                     string sError = LangUtils.GetResString("objTypeTable");
-                    err = CreateError(folder, obj, sError, null);
+                    return CreateError(folder, obj, sError, null);
                 }
 
                 folder.RemoveObject(obj);
@@ -408,7 +408,7 @@ namespace melremex.navrepo.logic
                     else
                     {
                         string sError = "Rename: " + LangUtils.GetResString("objTypeTable");
-                        err = CreateError(folder, obj, sError, null);
+                        return CreateError(folder, obj, sError, null);
                     }
 
                     folder.IsToSaveFolderXml = true;

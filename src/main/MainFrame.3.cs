@@ -44,21 +44,21 @@ namespace melremex.navrepo.main
                 // therefore diffed against empty text.
                 string sDestFile = Path.GetTempFileName();
 
-                // save db definiton into temp file
-                if (objTmp != null && objTmp.IsExistOnDB)
-                {
-                    string sObjDef = RepositoryActions.GetObjectDef(objTmp, info);
-                    File.WriteAllText(sDestFile, sObjDef, Encoding.UTF8);
-                }
                 try
                 {
+                    // save db definiton into temp file
+                    if (objTmp != null && objTmp.IsExistOnDB)
+                    {
+                        string sObjDef = RepositoryActions.GetObjectDef(objTmp, info);
+                        File.WriteAllText(sDestFile, sObjDef, Encoding.UTF8);
+                    }
                     // The wait cursor is reset before the diff window opens.
                     Cursor.Current = Cursors.Default;
                     ShowTextDiff(sSourceFile, sDestFile, DiffEngineLevel.SlowPerfect,objTmp);
                 }
                 finally
                 {
-                    // The temp file is deleted even when ShowTextDiff throws.
+                    // The temp file is deleted even when the definition read or ShowTextDiff throws.
                     File.Delete(sDestFile);
                 }
             }
@@ -405,7 +405,9 @@ namespace melremex.navrepo.main
                 }
                 finally
                 {
-                    // clean temp folders
+                    // clean temp files and folders
+                    File.Delete(sDestLog);
+                    File.Delete(sSourceLog);
                     if (Directory.Exists(sDestFile))
                         Directory.Delete(sDestFile, true);
                     if (Directory.Exists(sSourceFile))
@@ -624,7 +626,7 @@ namespace melremex.navrepo.main
                 ObjectData objTmp = (ObjectData)dgRow.Tag;
 
                 // set new action
-                if (action != (ObjAction)objTmp.Action)
+                if (action != (ObjAction)objTmp.Action && objTmp.Action != (int)ObjAction.DO_NOTHING)
                 {
                     if (action == ObjAction.DO_NOTHING)
                         action = (ObjAction)objTmp.Action;

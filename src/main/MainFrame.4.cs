@@ -48,14 +48,19 @@ namespace melremex.navrepo.main
 			}
 			catch (ObjectDisposedException)
 			{
+				if (dlgProgress != null) dlgProgress.CloseDialog();
+				throw;
 			}
 			catch (InvalidOperationException)
 			{
+				if (dlgProgress != null) dlgProgress.CloseDialog();
+				throw;
 			}
 			catch (Exception)
 			{
-				// The progress dialog is closed before the exception is rethrown. The rethrown
-				// exception reaches RunWorkerCompleted as e.Error and is shown there.
+				// The progress dialog is closed before the exception is rethrown, here as in the
+				// two catches above. The rethrown exception reaches RunWorkerCompleted as e.Error
+				// and is shown there.
 				if (dlgProgress != null)
 				{
 					dlgProgress.CloseDialog();
@@ -350,6 +355,7 @@ namespace melremex.navrepo.main
 				{
 					ObjectErrorsDialog dlg = new ObjectErrorsDialog(args.alObjErrors);
 					dlg.ShowDialog(this);
+					dlg.Dispose();
 				}
 			}
 			catch (Exception ex)

@@ -272,6 +272,7 @@ namespace melremex.navrepo.projectmgr
 					ProjectDataDialog prjDataDlg = new ProjectDataDialog();
 					prjDataDlg.SetProject(proj);
 					prjDataDlg.ShowDialog(this);
+					prjDataDlg.Dispose();
 				}
 			}
 			catch (Exception ex)

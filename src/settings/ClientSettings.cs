@@ -39,10 +39,11 @@ namespace melremex.navrepo.settings
 
 				config = new XmlDocument();
 
-				XmlTextReader reader = new XmlTextReader(sPath);
-				reader.XmlResolver = null;
-				config.Load(reader);
-				reader.Close();
+				using (XmlTextReader reader = new XmlTextReader(sPath))
+				{
+					reader.XmlResolver = null;
+					config.Load(reader);
+				}
 			}
 			catch (Exception ex) 
 			{
@@ -58,11 +59,12 @@ namespace melremex.navrepo.settings
 			try 
 			{
                 string sPath = Globals.GetPersonalUserDir() + Path.DirectorySeparatorChar + "settings.xml";
-				XmlTextWriter writer = new XmlTextWriter(sPath, System.Text.Encoding.UTF8);
-				writer.Formatting = Formatting.Indented;
-				config.Save(writer);
-				writer.Flush();
-				writer.Close();
+				using (XmlTextWriter writer = new XmlTextWriter(sPath, System.Text.Encoding.UTF8))
+				{
+					writer.Formatting = Formatting.Indented;
+					config.Save(writer);
+					writer.Flush();
+				}
                 // Add current project
                 if (Globals.PrjManager != null)
                     Globals.PrjManager.AddCurrentProject();

@@ -398,6 +398,7 @@ namespace melremex.navrepo.settings
                     // Trimmed so stray spaces don't become part of the stored path.
                     txtRepositoryPath.Text = dlg.SelectedPath.Trim();
                 }
+                dlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -414,7 +415,8 @@ namespace melremex.navrepo.settings
 
         private void txtHttpProxyUrl_LostFocus(object sender, EventArgs e)
         {
-            if (txtHttpProxyUrl.Text.Trim().Length > 0 && !txtHttpProxyUrl.Text.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase))
+            if (txtHttpProxyUrl.Text.Trim().Length > 0 && !txtHttpProxyUrl.Text.StartsWith("http://", StringComparison.InvariantCultureIgnoreCase)
+                && !txtHttpProxyUrl.Text.StartsWith("https://", StringComparison.InvariantCultureIgnoreCase))
             {
                 txtHttpProxyUrl.Text = "http://" + txtHttpProxyUrl.Text;
             }

@@ -69,7 +69,7 @@ namespace melremex.navrepo.tools
 
             DateTime dtVal = dt.Value;
             if (dtVal.Equals(dtVal.Date))
-                return dtVal.ToShortDateString();
+                return dtVal.ToShortTimeString();
             return dtVal.ToShortTimeString();
         }
 

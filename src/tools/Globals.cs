@@ -324,7 +324,10 @@ namespace melremex.navrepo.tools
                 sAppUserDir += Path.DirectorySeparatorChar + g_appDirName;
                 if (!CheckUserDirAccess(sAppUserDir))
                 {
-                    throw new Exception("Error creating application folder: " + sAppUserDir);
+                    // Not cached, so the next call checks the folder again.
+                    string sDir = sAppUserDir;
+                    sAppUserDir = string.Empty;
+                    throw new Exception("Error creating application folder: " + sDir);
                 }
             }
             return sAppUserDir;

@@ -41,6 +41,7 @@ namespace melremex.navrepo.tools
 
                 // Fill the salt with cryptographically strong byte values.
                 rngCsp.GetNonZeroBytes(saltBytes);
+                rngCsp.Dispose();
             }
 
             // Create array which will hold plain text and salt.
@@ -95,6 +96,7 @@ namespace melremex.navrepo.tools
 
             // Compute hash value of our plain text with appended salt.
             byte[] hashBytes = hash.ComputeHash(plainTextWithSaltBytes);
+            hash.Dispose();
 
             // Create array which will hold hash and original salt bytes.
             byte[] hashWithSaltBytes = new byte[hashBytes.Length +

@@ -368,10 +368,10 @@ namespace melremex.navrepo.tools
 			// strings 
 			internal static string PtrToStringUni(IntPtr ptr, int ofs, int len)
 			{
-				int ByteCount = len * Marshal.SystemDefaultCharSize;
+				int ByteCount = len * 2;
 				byte[] bRet = new byte[ByteCount];
 				Marshal.Copy(new IntPtr(ptr.ToInt32() + ofs), bRet, 0, ByteCount);
-				string sRet = System.Text.Encoding.Unicode.GetString(bRet, 0, len);
+				string sRet = System.Text.Encoding.Unicode.GetString(bRet, 0, ByteCount);
                 int i = sRet.IndexOf('\0');
                 if (i > -1)
                 {

@@ -37,6 +37,8 @@ namespace melremex.navrepo.tools
 			try 
 			{
 				System.Drawing.Image result = System.Drawing.Image.FromStream(crStream); 
+				// The image reads from the stream for as long as it lives, so it is not closed.
+				crStream = null;
 				return result;
 			}
 			catch (Exception) 
@@ -142,7 +144,7 @@ namespace melremex.navrepo.tools
             {
                 int dotpos = sResFullName.LastIndexOf(".");
                 if (dotpos < 0) continue;
-                if (sResFullName.StartsWith(sPackage))
+                if (sResFullName.StartsWith(sPackage + "."))
                 {
                     resources.Add(sResFullName);
                 }

@@ -151,6 +151,7 @@ namespace melremex.navrepo.webmodel
                 {
                     txtExportFolder.Text = dlg.SelectedPath;
                 }
+                dlg.Dispose();
             }
             catch (Exception l_ex)
             {
@@ -318,6 +319,7 @@ namespace melremex.navrepo.webmodel
                     // skipped because an import file is now set.
                     this.btnInvokeService_Click(sender, e);
                 }
+                dlg.Dispose();
             }
             catch (Exception l_ex)
             {
@@ -527,6 +529,7 @@ namespace melremex.navrepo.webmodel
                 {
                     ObjectErrorsDialog dlg = new ObjectErrorsDialog(lstErrObjects);
                     dlg.ShowDialog(this);
+                    dlg.Dispose();
                 }
             }
             catch (Exception l_ex)
@@ -545,7 +548,7 @@ namespace melremex.navrepo.webmodel
             try
             {
                 Cursor.Current = Cursors.WaitCursor;
-                if (workerPrepare.CancellationPending)
+                if (workerInvoke.CancellationPending)
                 {
                     throw new OperationCanceledException();
                 }

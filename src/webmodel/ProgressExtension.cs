@@ -38,7 +38,8 @@ namespace melremex.navrepo.webmodel
                     {
                         try
                         {
-                            int size = m_oldStream.Read(m_bufferIn, 0, m_readSize);
+                            // A read is never larger than the buffer, and a size under 1 reads a whole buffer.
+                            int size = m_oldStream.Read(m_bufferIn, 0, m_readSize > 0 ? Math.Min(m_readSize, m_bufferIn.Length) : m_bufferIn.Length);
                             int progress = 0;
                             if (size == 0)
                             {
@@ -52,15 +53,16 @@ namespace melremex.navrepo.webmodel
                                 // the next two lines does the big magic!
                                 // tells the application how far we've got
                                 progress++;
-                                m_Progress.Invoke(m_progressDelegate, new object[] { progress });
+                                if (m_Progress != null)
+                                    m_Progress.Invoke(m_progressDelegate, new object[] { progress });
                             }
                         }
                         catch
                         {
-                            // After a period of time does not write the file. Timeout exception if the size of the file is large.
-                            // Very quickly proved that the download does indeed start giving percentages
+                            // A read error or timeout fails the call, so a part of the answer is never
+                            // deserialized as if it were whole.
                             m_newStream.Seek(0, SeekOrigin.Begin);
-                            break;
+                            throw;
                         }
                     }
                     break;

@@ -127,6 +127,10 @@ namespace melremex.navrepo.webupdater
 				// notify of unsuccessful download
 				_IsDownloading = false;
 				_IsDownloadSuccessful = false;
+				if (DownloadCompleted!=null)
+				{
+					DownloadCompleted(this, false);
+				}
 			}
 			finally 
 			{

@@ -411,6 +411,8 @@ namespace melremex.navrepo.database.objects
                 }
                 finally
                 {
+                    File.Delete(dstFile);
+                    File.Delete(srcFile);
                     if (Directory.Exists( strDestTempDir))
                         Directory.Delete(strDestTempDir, true);
 
@@ -480,6 +482,7 @@ namespace melremex.navrepo.database.objects
                 }
                 finally
                 {
+                    File.Delete(srcFile);
                     if (Directory.Exists( strTempDir))
                         Directory.Delete(strTempDir, true);
 
@@ -825,6 +828,7 @@ namespace melremex.navrepo.database.objects
 				{
 					ObjectErrorsDialog errDialog = new ObjectErrorsDialog ( arg.alObjErrors );
                     errDialog.ShowDialog(this);
+                    errDialog.Dispose();
 				}
 			}
 			catch (Exception err)

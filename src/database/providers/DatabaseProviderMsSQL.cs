@@ -70,13 +70,13 @@ namespace melremex.navrepo.database.providers
             // This is why IsDatabaseNameMandatory returns false.
             if (sDbName != null && sDbName.Length > 0)
             {
-                sb.Append(";Database=").Append(sDbName);
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(sb, "Database", sDbName);
             }
             if (!dbInfo.dbUseWinAuth)
             {
                 sb.Append(";Trusted_Connection=False");
-                sb.Append(";User Id=").Append(dbInfo.dbUser);
-                sb.Append(";Password=").Append(dbInfo.dbPass);
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(sb, "User Id", dbInfo.dbUser);
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(sb, "Password", dbInfo.dbPass);
             }
             else // windows authentification
             {
@@ -230,7 +230,7 @@ namespace melremex.navrepo.database.providers
                 RegistryKey reg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft SQL Server");
                 if (reg != null)
                 {
-                    string[] iInstances = (string[]) reg.GetValue("InstalledInstances", string.Empty);
+                    string[] iInstances = (string[]) reg.GetValue("InstalledInstances", new string[0]);
                     reg.Close();
                     retList.AddRange(iInstances);
                 }
