@@ -447,21 +447,22 @@ namespace melremex.navrepo.main
                     sSourceLog = Path.GetTempFileName();
                 string sDestFile = Path.GetTempFileName();
 
-                // save db definiton into temp file
-                ObjectData objDB = NavUtils.GetObjectData(rootFolder, objTmp.ObjType, objTmp.CompanyName, objTmp.ObjID);
-                if (objDB != null && objDB.IsExistOnDB)
-                {
-                    string sObjDef = RepositoryActions.GetObjectDef(objDB, info);
-                    File.WriteAllText(sDestFile, sObjDef, Encoding.UTF8);
-                }
                 try
                 {
+                    // save db definiton into temp file
+                    ObjectData objDB = NavUtils.GetObjectData(rootFolder, objTmp.ObjType, objTmp.CompanyName, objTmp.ObjID);
+                    if (objDB != null && objDB.IsExistOnDB)
+                    {
+                        string sObjDef = RepositoryActions.GetObjectDef(objDB, info);
+                        File.WriteAllText(sDestFile, sObjDef, Encoding.UTF8);
+                    }
                     Cursor.Current = Cursors.Default;
                     ShowTextDiff(sSourceLog, sDestFile, DiffEngineLevel.SlowPerfect, objTmp);
                 }
                 finally
                 {
-                    // clean temp folders
+                    // clean temp files and folders
+                    File.Delete(sSourceLog);
                     if (Directory.Exists(sSourceFile))
                         Directory.Delete(sSourceFile, true);
                     if (sDestFile != null && sDestFile.Length > 0)

@@ -465,18 +465,18 @@ namespace melremex.navrepo.database.objects
                 // the whole historic text against nothing.
                 dstFile = Path.GetTempFileName();
 
-                objDstData = NavUtils.GetObjectData(rootFolder, obj.ObjType, obj.CompanyName, obj.ObjID);
-                if (objDstData != null && objDstData.IsExistOnDB)
-                {
-                    String codeObj;
-
-                    codeObj = RepositoryActions.GetObjectDef(objDstData, dbInfo);
-
-                    File.WriteAllText(dstFile, codeObj, System.Text.Encoding.UTF8);
-                }
-
                 try
                 {
+                    objDstData = NavUtils.GetObjectData(rootFolder, obj.ObjType, obj.CompanyName, obj.ObjID);
+                    if (objDstData != null && objDstData.IsExistOnDB)
+                    {
+                        String codeObj;
+
+                        codeObj = RepositoryActions.GetObjectDef(objDstData, dbInfo);
+
+                        File.WriteAllText(dstFile, codeObj, System.Text.Encoding.UTF8);
+                    }
+
                     Cursor.Current = Cursors.Default;
                     ShowTextDiff(srcFile, dstFile, DiffEngineLevel.SlowPerfect);
                 }
