@@ -168,10 +168,10 @@ namespace melremex.navrepo.tools
 					for ( int i = 0; i < lExceptions.Length; i++ )
 					{
 						Exception exInner = lExceptions[i];
-						// Types and LoaderExceptions are read with the same index, and a null
-						// Types entry is printed as "null" rather than dereferenced.
-						System.Type tyInner = lTypes[i];
-                        sMsg += "  " + exInner.Message + ", Type: " + (tyInner != null ? tyInner.Name : "null") + "\n";
+						// LoaderExceptions do not line up with Types, so the type name comes from the
+						// TypeLoadException itself; any other loader exception is printed as "null".
+						string sTypeName = exInner is TypeLoadException ? ((TypeLoadException)exInner).TypeName : null;
+                        sMsg += "  " + exInner.Message + ", Type: " + (sTypeName != null ? sTypeName : "null") + "\n";
 					}
 				}	
 
